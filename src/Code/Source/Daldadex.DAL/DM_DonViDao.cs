@@ -1,0 +1,68 @@
+using Daldadex.Common.Entity;
+using NHibernate;
+using NHibernate.Criterion;
+using NHibernate.Linq;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Daldadex.DAL
+{
+    public class DM_DonViDao : AbstractNHibernateDao<DM_DonViDao, Guid>
+    {
+        private ISession normalSession;
+
+        public DM_DonViDao(ISession sessionConfig, IStatelessSession statelessSession)
+            : base(sessionConfig, statelessSession)
+        {
+            this.normalSession = sessionConfig;
+        }
+
+        public IList<DM_DonVi> GetDonViDuaVaoMa(string Ma)
+        {
+            var list = (from c in normalSession.Query<DM_DonVi>() where c.Ma == Ma select c).ToList();
+            return list;
+        }
+
+        public IList<DM_DonVi> GetDonViAll()
+        {
+            var list = (from c in normalSession.Query<DM_DonVi>() select c).ToList();
+            return list;
+        }
+
+        public void SaveRow(DM_DonVi item)
+        {
+            if (item != null)
+            {
+                using (var trans = normalSession.BeginTransaction())
+                {
+                    if (normalSession.Get<DM_DonVi>(item.ID) != null)
+                        normalSession.Merge(item);
+                    else
+                        normalSession.Save(item);
+                    trans.Commit();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Hàm lấy danh sách tất cả đơn vị
+        /// </summary>
+        /// <returns></returns>
+        public List<DM_DonVi> GetDonViByMa()
+        {
+            var list = (from c in normalSession.Query<DM_DonVi>() select c).ToList();
+            return list;
+        }
+
+        /// <summary>
+        /// Hàm lấy ra đơn vị đầu tiên
+        /// </summary>
+        /// <returns></returns>
+        public DM_DonVi getdonvi()
+        {
+            var list = (from c in normalSession.Query<DM_DonVi>() select c).FirstOrDefault();
+            return list;
+        }
+    }
+}

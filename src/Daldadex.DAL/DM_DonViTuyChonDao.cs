@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using NHibernate;
+using NHibernate.Criterion;
+using Daldadex.Common;
+using Daldadex.Common.Entity;
+using Daldadex.Common.BO;
+using System.Collections;
+using NHibernate.Transform;
+using Daldadex.DAL;
+using NHibernate.Linq;
+
+namespace Daldadex.DAL
+{
+    public class DM_DonViTuyChonDao : AbstractNHibernateDao<DM_DonViTuyChon, Guid>
+    {
+        private ISession normalSession;
+
+        public DM_DonViTuyChonDao(ISession sessionConfig, IStatelessSession statelessSession)
+            : base(sessionConfig, statelessSession)
+        {
+            normalSession = sessionConfig;
+        }
+
+
+        public IList<DM_DonViTuyChon> GetDonViTuyChonDuaVaoID(String Ma)
+        {
+            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma).ToList();
+
+            return q;
+
+        }
+
+        public IList<DM_DonViTuyChon> GetDonViTuyChonDuaVaoKey(String Ma, String key)
+        {
+            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma && c.Key == key).ToList();
+            return q;
+
+        }
+
+        public IList<DM_DonViTuyChon> GetDonViTuyChonAll()
+        {
+            var q = normalSession.Query<DM_DonViTuyChon>().Select(c => c).ToList();
+            return q;
+
+        }
+
+        public IList<DM_DonViTuyChon> GetDonViTuyChonDVKey(String key)
+        {
+            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Key == key).ToList();
+            return q;
+
+        }
+
+        public IList<DM_DonViTuyChon> GetDonViTuyChonDVMaDV(String Ma)
+        {
+            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma).ToList();
+            return q;
+
+        }
+
+        public void SaveRowDonViTuyChon(DM_DonViTuyChon item)
+        {
+            if (item != null)
+            {
+                using (var tr = normalSession.BeginTransaction())
+                {
+                    var kt = normalSession.Get<DM_DonViTuyChon>(item.ID);
+
+                    if (kt != null)
+                    {
+                        normalSession.Merge(item);
+
+                    }
+                    else
+                    {
+                        normalSession.SaveOrUpdate(item);
+                    }
+                    tr.Commit();
+                }
+            }
+        }
+
+    }
+}

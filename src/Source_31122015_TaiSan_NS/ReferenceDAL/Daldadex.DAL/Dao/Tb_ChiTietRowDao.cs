@@ -1,0 +1,198 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Daldadex.Common.Entity;
+using Daldadex.Common.Utils;
+using NHibernate;
+using NHibernate.Criterion;
+using NHibernate.Linq;
+
+namespace Daldadex.DAL
+{
+    public class TB_ChiTietRowDao : AbstractNHibernateDao<TB_ChiTietRow, Guid>
+    {
+        private ISession normalSession;
+        private IStatelessSession statelessSession;
+        public TB_ChiTietRowDao(ISession sessionConfig, IStatelessSession _statelessSession)
+            : base(sessionConfig, _statelessSession) 
+        {
+            normalSession = sessionConfig;
+            statelessSession = _statelessSession;
+        }
+
+        public IList<TB_ChiTietRow> SaveAll(IList<TB_ChiTietRow> items)
+        {
+            IList<TB_ChiTietRow> returnValue = new List<TB_ChiTietRow>();
+            using (ITransaction tran = normalSession.BeginTransaction())
+            {
+                foreach (TB_ChiTietRow item in items)
+                {
+                    if (normalSession.Get<TB_ChiTietRow>(item.IDChiTietRow) != null)
+                    {
+                        normalSession.Merge(item);
+                    }
+                    else
+                    {
+                        normalSession.SaveOrUpdate(item);
+                    }
+                }
+                tran.Commit();
+            }
+            return returnValue;
+        }
+
+        public IList<TB_ChiTietRow> SaveAll(IList<TB_ChiTietRow> items,Boolean isLoad)
+        {
+            IList<TB_ChiTietRow> returnValue = new List<TB_ChiTietRow>();
+            using (ITransaction tran = normalSession.BeginTransaction())
+            {
+                foreach (TB_ChiTietRow item in items)
+                {
+                    //Kiem tra sua
+                    if (isLoad && item.TB_DinhKhoan != null)
+                    {
+                        item.TB_DinhKhoan = (TB_DinhKhoan)normalSession.Load(typeof(TB_DinhKhoan), item.TB_DinhKhoan.IDDinhKhoan);
+                    }
+                    if (normalSession.Get<TB_ChiTietRow>(item.IDChiTietRow) != null)
+                    {
+                        normalSession.Merge(item);
+                    }
+                    else
+                    {
+                        normalSession.SaveOrUpdate(item);
+                    }
+                }
+                tran.Commit();
+            }
+            return returnValue;
+        }
+        public List<TB_ChiTietRow> HGetByID(TB_DinhKhoan dinhkhoan)
+        {
+            return normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan.IDDinhKhoan == dinhkhoan.IDDinhKhoan).ToList();
+        }
+        //xoa chung tu
+        public void Delete(TB_ChungTu chungtu)
+        {
+            var rows = normalSession.Query<TB_ChiTietRow>().Where(c => c.TB_DinhKhoan.TB_ChungTu.IDChungTu == chungtu.IDChungTu).ToList();
+            foreach (var item in rows)
+            {
+                normalSession.Delete(item);
+            }
+        }
+
+
+        //get danh sách chi tiết có TK DV(PV)
+        public IList<TB_ChiTietRow> GetAllTB_ChiTietRowDVMaTK(string MaTaiKhoan)
+        {
+            List<TB_ChiTietRow> ListTB_Ck = normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan.DM_TaiKhoan.Ma == MaTaiKhoan).ToList();
+            return ListTB_Ck;
+        }
+
+        //get danh sách chi tiết có tk(pv)
+
+        public IList<TB_ChiTietRow> GetAllTB_ChiTietRowDVIDTK(Guid ID)
+        {
+            List<TB_ChiTietRow> ListTB_Ck = normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan.DM_TaiKhoan.IDTaiKhoan == ID).ToList();
+            return ListTB_Ck;
+        }
+
+
+        #region //Tham số hêt khẩu hao
+
+        #region Quản lý tài khoản khẩu hao
+        public void SaveTKQuanLyKhauHao(TBS_TaiKhoanQuanLyKhauHao qlkh)
+        {
+            using (normalSession.BeginTransaction())
+            {
+                if (normalSession.Get<TBS_TaiKhoanQuanLyKhauHao>(qlkh.ID) != null)
+                {
+                    normalSession.Merge(qlkh);
+                }
+                else
+                {
+                    normalSession.SaveOrUpdate(qlkh);
+                }
+            }
+        }
+
+        public IList<TB_ChiTiet> GetTb_ChiTietDVIdRow(Guid IDrow)
+        {
+            IList<TB_ChiTiet> ListTB_Ck = normalSession.Query<TB_ChiTiet>().Where(t => t.TB_ChiTietRow.IDChiTietRow == IDrow).ToList();
+            return ListTB_Ck;
+        }
+        public IList<TB_ChiTietRow> GetTB_ChiTietRow(Guid IDTaiKhoanQuanLy)
+        {
+            List<TB_ChiTietRow> ListTB_Ck = normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan!=null && t.TB_DinhKhoan.DM_TaiKhoan.IDTaiKhoan == IDTaiKhoanQuanLy).ToList();
+            return ListTB_Ck;
+        }
+        #endregion
+
+
+        #endregion
+        public void DeleteList(IList<TB_ChiTietRow> ll)
+        {
+            using (ITransaction tran = normalSession.BeginTransaction())
+            {
+                foreach (TB_ChiTietRow item in ll)
+                {
+                    normalSession.Delete(item);
+                }
+                tran.Commit();
+            }
+        }
+
+        public void HDelete<TEntity>(IList<TB_ChiTietRow> ll)
+        {
+            string hql = "";
+            foreach (TB_ChiTietRow item in ll)
+            {
+                hql = string.Format("delete {0} where IDChiTietRow = :id", typeof(TEntity));
+                normalSession.CreateQuery(hql)
+                    .SetParameter("id", item.IDChiTietRow)
+                    .ExecuteUpdate();
+            }
+        }
+
+        public void DeleteCTRow(ArrayList ll)
+        {
+            Guid id;
+            foreach (object item in ll)
+            {
+                id = new Guid(item.ToString());                
+                normalSession.CreateSQLQuery("delete from TB_ChiTietRow where IdChiTietRow=CHAR_TO_UUID(:id)")
+                    .SetString("id", Convert.ToString(Extensions.ToFireBird(id)))
+                    .ExecuteUpdate();
+            }
+        }
+
+        public IList<TB_ChiTietRow> SaveRow(TB_ChiTietRow item)
+        {
+            IList<TB_ChiTietRow> returnValue = new List<TB_ChiTietRow>();
+            if (item != null)
+            {
+                using (ITransaction tran = normalSession.BeginTransaction())
+                {
+                    if (normalSession.Get<TB_ChiTietRow>(item.IDChiTietRow) != null)
+                    {
+                        normalSession.Merge(item);
+                    }
+                    else
+                    {
+                        normalSession.SaveOrUpdate(item);
+                    }
+                    tran.Commit();
+                }
+            }
+            return returnValue;
+        }
+
+        public void DeleteByChiTietRow(Guid ID)
+        {
+            string hql = "delete TB_ChiTietRow ar  where ar.IDChiTietRow = :id";
+            normalSession.CreateQuery(hql)
+            .SetGuid("id", ID)
+            .ExecuteUpdate();
+        }
+    }
+}

@@ -1,0 +1,139 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Daldadex.Common.Entity;
+using NHibernate;
+using NHibernate.Criterion;
+using NHibernate.Linq;
+
+#endregion
+
+namespace Daldadex.DAL
+{
+    public class TB_UserDao : AbstractNHibernateDao<TB_User, Guid>
+    {
+        #region Methods ( 13) 
+
+        public TB_UserDao(ISession sessionConfig, IStatelessSession statelessSession) : base(sessionConfig, statelessSession) { normalSession = sessionConfig; }
+
+        public override List<TB_User> GetAll()
+        {
+            var crit = normalSession.CreateCriteria(typeof(TB_User));
+            var order = Order.Asc("UserName");
+            crit.AddOrder(order);
+            return crit.List<TB_User>() as List<TB_User>;
+        }
+
+        public IList<TB_User> GetUserByMa(string UserName,Guid IDUser)
+        {
+            List<TB_User> cl;
+            {
+                cl =
+                    normalSession.Query<TB_User>().Where(
+                        c => c.UserName == UserName && c.IDUser != IDUser).ToList();
+            }
+            return cl;
+        }
+
+        public void DeleteByIdUser(Guid ID)
+        {
+            string hs = "delete TB_User ar  where ar.IDUser = :id";
+            IQuery qr = normalSession.CreateQuery(hs)
+                .SetGuid("id", ID);
+            qr.ExecuteUpdate();
+        }
+
+        public void DeleteAll()
+        {
+            string hs = "delete from TB_User;";
+            IQuery qr = normalSession.CreateQuery(hs);
+            qr.ExecuteUpdate();
+        }
+
+        public void UpdateOline(string user)
+        {
+            IQuery listid = normalSession.CreateSQLQuery("update TB_USER set Dateonline=CURRENT_TIMESTAMP where username=:user")
+                .SetString("user", user ?? "");
+            listid.ExecuteUpdate();
+        }
+        public List<TB_User> IExistGenerate(TB_User tk)
+        {
+            var cl = (from tt in normalSession.Query<TB_User>() where tt.IsSystem==tk.IsSystem && tt.IsSystem == true select tt).ToList();
+            return cl;
+        }
+        public List<TB_User> IsystemUser(string name)
+        {
+            List<TB_User> cl;
+            {
+                cl =
+                    normalSession.Query<TB_User>().Where(
+                        c => c.UserName == name && c.IsSystem == false).ToList();
+            }
+            return cl;
+        }
+        /// <summary>
+        /// Lưu TB_User 
+        /// </summary>
+        /// <param name="item">Đối tượng TB_User.</param>
+        /// <returns>List</returns>
+        public IList<TB_User> SaveRow(TB_User item)
+        {
+            IList<TB_User> listid = new List<TB_User>();
+            if (item != null && item.UserName != "" && item.UserFullName!="")
+            {
+                using (ITransaction transaction = normalSession.BeginTransaction())
+                {
+
+                    if (normalSession.Get<TB_User>(item.IDUser) != null)
+                    {
+                        normalSession.Merge(item);
+                    }
+                    else
+                    {
+                        normalSession.SaveOrUpdate(item);
+                    }
+                    transaction.Commit();
+                }
+            }
+            return listid;
+        }
+
+        public IList<TB_User> CheckLoginAdmin(string name,string pass)
+        {
+            List<TB_User> cl;
+            {
+                cl =
+                    normalSession.Query<TB_User>().Where(
+                        c => c.UserName == name && c.Password == pass).ToList();
+            }
+            return cl;
+        }
+
+        public IList<TB_User> CheckExist(string name)
+        {
+            List<TB_User> cl;
+            {
+                cl =
+                    normalSession.Query<TB_User>().Where(
+                        c => c.UserName == name && c.Password != null).ToList();
+            }
+            return cl;
+        }
+        public IList<DM_DonVi> GetNameDonVi()
+        {
+            var crit = normalSession.CreateCriteria(typeof(DM_DonVi));
+            var order = Order.Asc("Ma");
+            crit.AddOrder(order);
+            return crit.List<DM_DonVi>() as List<DM_DonVi>;
+        }
+        public List<DM_DonVi> DataDonVi(string ten)
+        {
+            List<DM_DonVi> dt = (from dv in normalSession.Query<DM_DonVi>() where dv.Ma == ten select dv).ToList();
+            return dt;
+        }
+        #endregion Methods 
+        private ISession normalSession;
+    }
+}
