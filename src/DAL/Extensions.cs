@@ -6,7 +6,7 @@ namespace Daldadex.DAL
     {
         public static string ToFireBird(this Guid value)
         {
-            byte[] g = value.ToByteArray();
+            byte[] g = value.ToByteArray(true);
 
             String hex = null; 
             int s = 0; // Start

@@ -7,7 +7,6 @@ using NHibernate;
 using Daldadex.Common;
 using NHibernate.Type;
 using System.Data;
-using Daldadex.Common.Entity.MicroEntiies;
 
 namespace Daldadex.DAL
 {

@@ -6,7 +6,6 @@ using NHibernate;
 using NHibernate.Criterion;
 using Daldadex.Common;
 using NHibernate.Linq;
-using Daldadex.Common.BO;
 using System.Data;
 
 namespace Daldadex.DAL

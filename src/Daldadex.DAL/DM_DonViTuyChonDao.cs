@@ -5,7 +5,6 @@ using NHibernate;
 using NHibernate.Criterion;
 using Daldadex.Common;
 using Daldadex.Common.Entity;
-using Daldadex.Common.BO;
 using System.Collections;
 using NHibernate.Transform;
 using Daldadex.DAL;

@@ -1,6 +1,5 @@
 using NHibernate;
 using Daldadex.Common.Entity;
-using Daldadex.Common.Util;
 
 namespace Daldadex.DAL
 {

@@ -7,7 +7,6 @@ using NHibernate.Criterion;
 using NHibernate.Linq;
 using NHibernate.Transform;
 using Daldadex.Common.Entity;
-using Daldadex.Common.Util;
 namespace Daldadex.DAL
 {
    public class DMS_ThuVienHinhAnhDao : AbstractNHibernateDao<DMS_ThuVienAnh, Guid>

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Daldadex.DAL
 {
-    public class DM_DonViDao : AbstractNHibernateDao<DM_DonViDao, Guid>
+    public class DM_DonViDao : AbstractNHibernateDao<DM_DonVi, Guid>
     {
         private ISession normalSession;
 

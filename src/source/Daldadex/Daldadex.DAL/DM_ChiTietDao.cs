@@ -4,8 +4,6 @@ using NHibernate;
 using NHibernate.Criterion;
 using System;
 using Daldadex.Common.Entity;
-using Daldadex.Common.Helper;
-using Daldadex.Common.Util;
 using NHibernate.Linq;
 
 namespace Daldadex.DAL

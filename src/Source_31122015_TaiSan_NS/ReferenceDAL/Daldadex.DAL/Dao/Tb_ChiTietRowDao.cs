@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Daldadex.Common.Entity;
-using Daldadex.Common.Utils;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.Linq;

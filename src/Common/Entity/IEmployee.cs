@@ -1,0 +1,7 @@
+namespace Daldadex.Common.Entity
+{
+    /// <summary>Nhân viên</summary>
+    public interface IEmployee
+    {
+    }
+}

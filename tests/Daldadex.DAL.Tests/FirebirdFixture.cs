@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using Daldadex.Common.Entity;
+using FirebirdSql.Data.FirebirdClient;
+using NHibernate;
+using NHibernate.Cfg;
+using NHibernate.Dialect;
+using NHibernate.Driver;
+using NHibernate.Tool.hbm2ddl;
+using Xunit;
+
+namespace Daldadex.DAL.Tests
+{
+    /// <summary>
+    /// A fresh embedded Firebird database for each test class, with the schema made from the library's mappings.
+    /// </summary>
+    public class FirebirdFixture : IDisposable
+    {
+        private readonly string connectionString;
+        public ISessionFactory Factory { get; }
+
+        public FirebirdFixture()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "daldadex-test-" + Guid.NewGuid().ToString("N") + ".fdb");
+            connectionString = "ServerType=Embedded;ClientLibrary=libfbclient.so.2;User=SYSDBA;Charset=UTF8;Database=" + file;
+            FbConnection.CreateDatabase(connectionString, overwrite: true);
+            var cfg = new Configuration().DataBaseIntegration(db =>
+            {
+                db.Dialect<FirebirdDialect>();
+                db.Driver<FirebirdClientDriver>();
+                db.ConnectionString = connectionString;
+            }).AddAssembly(typeof(DM_TaiKhoan).Assembly);
+            new SchemaExport(cfg).Create(false, true);
+            Factory = cfg.BuildSessionFactory();
+        }
+
+        public void Dispose()
+        {
+            Factory.Dispose();
+            FbConnection.ClearAllPools();
+            FbConnection.DropDatabase(connectionString);
+        }
+    }
+
+    /// <summary>
+    /// Hands each test a session and a stateless session on the class's database, as a caller of the library does.
+    /// </summary>
+    public abstract class DaoTest : IClassFixture<FirebirdFixture>, IDisposable
+    {
+        protected readonly ISession Session;
+        protected readonly IStatelessSession Stateless;
+
+        protected DaoTest(FirebirdFixture fixture)
+        {
+            Session = fixture.Factory.OpenSession();
+            Stateless = fixture.Factory.OpenStatelessSession();
+        }
+
+        public void Dispose()
+        {
+            Session.Dispose();
+            Stateless.Dispose();
+        }
+    }
+}
