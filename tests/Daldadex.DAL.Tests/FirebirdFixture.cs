@@ -29,7 +29,8 @@ namespace Daldadex.DAL.Tests
                 db.Dialect<FirebirdDialect>();
                 db.Driver<FirebirdClientDriver>();
                 db.ConnectionString = connectionString;
-            }).AddAssembly(typeof(DM_TaiKhoan).Assembly);
+            }).AddAssembly(typeof(DM_TaiKhoan).Assembly)
+              .SetProperty(NHibernate.Cfg.Environment.QueryDefaultCastScale, "0");
             new SchemaExport(cfg).Create(false, true);
             Factory = cfg.BuildSessionFactory();
         }
