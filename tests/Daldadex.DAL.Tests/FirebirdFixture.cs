@@ -7,12 +7,11 @@ using NHibernate.Cfg;
 using NHibernate.Dialect;
 using NHibernate.Driver;
 using NHibernate.Tool.hbm2ddl;
-using Xunit;
 
 namespace Daldadex.DAL.Tests
 {
     /// <summary>
-    /// A fresh embedded Firebird database for each test class, with the schema made from the library's mappings.
+    /// A fresh embedded Firebird database for each test, with the schema made from the library's mappings.
     /// </summary>
     public class FirebirdFixture : IDisposable
     {
@@ -44,23 +43,30 @@ namespace Daldadex.DAL.Tests
     }
 
     /// <summary>
-    /// Hands each test a session and a stateless session on the class's database, as a caller of the library does.
+    /// Hands each test a session and a stateless session on its own database, as a caller of the library does.
     /// </summary>
-    public abstract class DaoTest : IClassFixture<FirebirdFixture>, IDisposable
+    public abstract class DaoTest : IDisposable
     {
+        private readonly FirebirdFixture fixture = new FirebirdFixture();
         protected readonly ISession Session;
         protected readonly IStatelessSession Stateless;
 
-        protected DaoTest(FirebirdFixture fixture)
+        protected DaoTest()
         {
             Session = fixture.Factory.OpenSession();
             Stateless = fixture.Factory.OpenStatelessSession();
+        }
+
+        protected static DM_TaiKhoan TaiKhoan(string ma, string maAo = null)
+        {
+            return new DM_TaiKhoan { IDTaiKhoan = Guid.NewGuid(), Ma = ma, MaAo = maAo ?? ma, Ten = "TK " + ma };
         }
 
         public void Dispose()
         {
             Session.Dispose();
             Stateless.Dispose();
+            fixture.Dispose();
         }
     }
 }
