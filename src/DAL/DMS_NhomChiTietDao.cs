@@ -139,7 +139,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public DMS_NhomChiTiet LoadNhomDVDanhMucCon(Guid ID)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.DM_ChiTiets.FirstOrDefault().ID == ID).FirstOrDefault();
+            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.DM_ChiTiets.Any(c => c.ID == ID)).FirstOrDefault();
             return d;
         }
 
@@ -340,7 +340,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public List<DM_TaiKhoan> GetListTaiKhoanByID(string idNhom)
         {
-            string hql = "select n from DM_TaiKhoanChiTiet m inner join m.DM_TaiKhoan n as ar inner join m.DMS_NhomChiTiet ct" +
+            string hql = "select n from DM_TaiKhoanChiTiet m inner join m.DM_TaiKhoan n inner join m.DMS_NhomChiTiet ct" +
                         " where ct.ID = :idNhom";
             IQuery query = normalSession.CreateQuery(hql).SetGuid("idNhom", new Guid(idNhom));
             return query.List<DM_TaiKhoan>() as List<DM_TaiKhoan>;

@@ -50,7 +50,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public DMS_NhomType GetTop()
         {
-            string query = "from DMS_NhomType ar where ar.TYPEID = :idNhom";
+            string query = "from DMS_NhomType ar where ar.TypeID = :idNhom";
             IQuery iQuery = normalSession.CreateQuery(query)
                                          .SetInt32("idNhom", 0);
             return iQuery.UniqueResult<DMS_NhomType>();
