@@ -102,7 +102,7 @@ namespace Daldadex.DAL
         #region Quản lý tài khoản khẩu hao
         public void SaveTKQuanLyKhauHao(TBS_TaiKhoanQuanLyKhauHao qlkh)
         {
-            using (normalSession.BeginTransaction())
+            using (ITransaction tran = normalSession.BeginTransaction())
             {
                 if (normalSession.Get<TBS_TaiKhoanQuanLyKhauHao>(qlkh.ID) != null)
                 {
@@ -112,6 +112,7 @@ namespace Daldadex.DAL
                 {
                     normalSession.SaveOrUpdate(qlkh);
                 }
+                tran.Commit();
             }
         }
 
