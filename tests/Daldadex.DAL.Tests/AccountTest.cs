@@ -63,26 +63,21 @@ namespace Daldadex.DAL.Tests
             var type = new DMS_NhomType { ID = "KH", TypeID = 1 };
             var nhom = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "KH", MaAo = "KH", DMS_NhomType = type };
             var xoa = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "CU", MaAo = "CU", IsDelete = true, DMS_NhomType = type };
-            var khach = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "KH01", MaAo = "KH01", IDNhom = nhom.ID };
+            var khach = ChiTiet(nhom, "KH01");
             var lct = new DM_LoaiChungTu { ID = Guid.NewGuid(), Ma = "BH" };
-            var ct = new TB_ChungTu { IDChungTu = Guid.NewGuid(), DM_LoaiChungTu = lct, SoChungTu = "BH01", Flag = "PS", NgayGhiSo = DateTime.Today, NgayChungTu = DateTime.Today };
+            var ct = ChungTu(lct, "BH01", DateTime.Today, "PS");
             var tkct = new DM_TaiKhoanChiTiet { ID = Guid.NewGuid(), DM_TaiKhoan = tk131, DMS_NhomChiTiet = nhom, DuNo = true };
-            using (var tx = Session.BeginTransaction())
-            {
-                foreach (object o in new object[] { type, nhom, xoa, khach, lct, ct, tkct,
-                    new DM_TaiKhoanChiTiet { ID = Guid.NewGuid(), DM_TaiKhoan = tk152, DMS_NhomChiTiet = xoa },
-                    new TB_DangKyTaiKhoan { ID = Guid.NewGuid(), DM_TaiKhoan = tk131, Flag = "IsCongNo" },
-                    new TB_DangKyTaiKhoan { ID = Guid.NewGuid(), DM_TaiKhoan = tk152, Flag = "IsVatTu" },
-                    new DM_LoaiChungTuTK { ID = Guid.NewGuid(), DM_LoaiChungTu = lct, DM_TaiKhoan = tk131, HeSo = 1 },
-                    new DM_LoaiChungTuTK { ID = Guid.NewGuid(), DM_LoaiChungTu = lct, DM_TaiKhoan = tk511, HeSo = -1 },
-                    new TB_NghiepVuDinhKhoan { ID = Guid.NewGuid(), DM_TaiKhoan = tk131 },
-                    new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk1311, SoTien = 10, HeSo = 1, Flag = "PS" },
-                    new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk511, SoTien = 10, HeSo = -1, Flag = "PS" },
-                    new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), DM_TaiKhoan = tk152, SoTien = 0, HeSo = 1, Flag = "SD" },
-                    new DMS_TuyChon { ID = "TC1", IDNhom = nhom.ID } })
-                    Session.Save(o);
-                tx.Commit();
-            }
+            Save(type, nhom, xoa, khach, lct, ct, tkct,
+                new DM_TaiKhoanChiTiet { ID = Guid.NewGuid(), DM_TaiKhoan = tk152, DMS_NhomChiTiet = xoa },
+                new TB_DangKyTaiKhoan { ID = Guid.NewGuid(), DM_TaiKhoan = tk131, Flag = "IsCongNo" },
+                new TB_DangKyTaiKhoan { ID = Guid.NewGuid(), DM_TaiKhoan = tk152, Flag = "IsVatTu" },
+                new DM_LoaiChungTuTK { ID = Guid.NewGuid(), DM_LoaiChungTu = lct, DM_TaiKhoan = tk131, HeSo = 1 },
+                new DM_LoaiChungTuTK { ID = Guid.NewGuid(), DM_LoaiChungTu = lct, DM_TaiKhoan = tk511, HeSo = -1 },
+                new TB_NghiepVuDinhKhoan { ID = Guid.NewGuid(), DM_TaiKhoan = tk131 },
+                DinhKhoan(ct, tk1311, 10, 1),
+                DinhKhoan(ct, tk511, 10, -1),
+                new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), DM_TaiKhoan = tk152, SoTien = 0, HeSo = 1, Flag = "SD" },
+                new DMS_TuyChon { ID = "TC1", IDNhom = nhom.ID });
 
             Assert.Equal("131", dao.ListAccountByOption("IsCongNo").Single().Ma);
             Assert.Equal("152", dao.GetAccountByMa("IsVatTu").Single().Ma);

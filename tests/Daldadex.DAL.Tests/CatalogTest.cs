@@ -9,29 +9,16 @@ namespace Daldadex.DAL.Tests
 {
     public class CatalogTest : DaoTest
     {
-        private DMS_NhomChiTiet Nhom(string ma, int typeID, int stt = 0)
-        {
-            var nhom = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = ma, STT = stt, DMS_NhomType = Session.Get<DMS_NhomType>("T" + typeID) ?? new DMS_NhomType { ID = "T" + typeID, TypeID = typeID } };
-            new DMS_NhomTypeDao(Session, Stateless).Savetype(nhom.DMS_NhomType);
-            new DMS_NhomChiTietDao(Session, Stateless).SaveRow(nhom);
-            return nhom;
-        }
-
-        private static DM_ChiTiet ChiTiet(DMS_NhomChiTiet nhom, string ma, string maAo, Guid cha = default)
-        {
-            return new DM_ChiTiet { ID = Guid.NewGuid(), Ma = ma, MaAo = maAo, Cha = cha, IDNhom = nhom.ID };
-        }
-
         [Fact]
         public void CatalogItems()
         {
             var dao = new DM_ChiTietDao<DM_ChiTiet>(Session, Stateless);
             var khach = Nhom("KH", 4, 7);
             var kho = Nhom("KHO", 128);
-            var a = ChiTiet(khach, "A", "A");
+            var a = ChiTiet(khach, "A");
             var a1 = ChiTiet(khach, "A1", "A^A1", a.ID);
             var a11 = ChiTiet(khach, "A11", "A^A1^A11", a1.ID);
-            var ab = ChiTiet(khach, "AB", "AB");
+            var ab = ChiTiet(khach, "AB");
             var k1 = ChiTiet(kho, "A", "K1");
             dao.SaveRow(a);
             dao.SavelistDMCT(new List<DM_ChiTiet> { a1, a11 });
@@ -82,14 +69,8 @@ namespace Daldadex.DAL.Tests
             Assert.Equal(2, congNoDao.GetByIDNhom(khach.ID).Count);
             Assert.Same(cnA, congNoDao.GetObjectByID(a.ID));
 
-            using (var tx = Session.BeginTransaction())
-            {
-                Session.Save(new DM_ChiTietVatTu { ID = a.ID, MaAo = "V_1" });
-                Session.Save(new DM_ChiTietTaiSan { ID = a.ID, MaAo = "T_1" });
-                Session.Save(new DM_ChiTietHopDong { ID = a.ID, MaAo = "H_1" });
-                Session.Save(new DM_ChiTietLai { ID = a.ID, MaAo = "L_1" });
-                tx.Commit();
-            }
+            Save(new DM_ChiTietVatTu { ID = a.ID, MaAo = "V_1" }, new DM_ChiTietTaiSan { ID = a.ID, MaAo = "T_1" },
+                new DM_ChiTietHopDong { ID = a.ID, MaAo = "H_1" }, new DM_ChiTietLai { ID = a.ID, MaAo = "L_1" });
             congNoDao.UpdateMaAoDanhMuc();
             Session.Clear();
             Assert.Equal(new[] { "X^A", "X^A^B" }, Session.Query<DM_ChiTiet>().Select(c => c.MaAo).OrderBy(m => m));
@@ -105,8 +86,8 @@ namespace Daldadex.DAL.Tests
         {
             var nhom = Nhom("KH", 4);
             var khac = Nhom("NCC", 4);
-            var a = ChiTiet(nhom, "A", "A");
-            var items = new[] { a, ChiTiet(nhom, "A1", "A^A1", a.ID), ChiTiet(nhom, "AB", "AB"), ChiTiet(khac, "A", "A") };
+            var a = ChiTiet(nhom, "A");
+            var items = new[] { a, ChiTiet(nhom, "A1", "A^A1", a.ID), ChiTiet(nhom, "AB"), ChiTiet(khac, "A") };
             new DM_ChiTietDao<DM_ChiTiet>(Session, Stateless).SavelistDMCT(items);
             Session.Clear();
             return (Session.Get<DMS_NhomChiTiet>(nhom.ID), items);

@@ -37,8 +37,8 @@ namespace Daldadex.DAL.Tests
             var tk131 = TaiKhoan("131");
             var tk1311 = TaiKhoan("1311", "131^1311");
             new DM_TaiKhoanDao(Session, Stateless).SaveAll(new List<DM_TaiKhoan> { tk131, tk1311 });
-            var an = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "AN", MaAo = "AN", IDNhom = khach.ID };
-            var khoA = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "KA", MaAo = "KA", IDNhom = khoHang.ID };
+            var an = ChiTiet(khach, "AN");
+            var khoA = ChiTiet(khoHang, "KA");
             new DM_ChiTietDao<DM_ChiTiet>(Session, Stateless).SavelistDMCT(new List<DM_ChiTiet> { an, khoA });
             new DM_TaiKhoanChiTietDao(Session, Stateless).SaveAll(new List<DM_TaiKhoanChiTiet>
             {

@@ -18,16 +18,14 @@ namespace Daldadex.DAL.Tests
             new DM_TaiKhoanDao(Session, Stateless).SaveAll(new List<DM_TaiKhoan> { tk156, tk331 });
             var lct = new DM_LoaiChungTu { ID = Guid.NewGuid(), Ma = "NK" };
             new DM_LoaiChungTuDao(Session, Stateless).SaveRow(lct);
-            var ct = new TB_ChungTu { IDChungTu = Guid.NewGuid(), DM_LoaiChungTu = lct, SoChungTu = "NK01", NgayGhiSo = DateTime.Today, NgayChungTu = DateTime.Today };
+            var ct = ChungTu(lct, "NK01", DateTime.Today, null);
             new TB_ChungTuDao(Session, Stateless).SaveChungTu(ct);
-            var no = new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk156, SoTien = 10, HeSo = 1 };
-            var co = new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk331, SoTien = 10, HeSo = -1 };
+            var no = DinhKhoan(ct, tk156, 10, 1);
+            var co = DinhKhoan(ct, tk331, 10, -1);
             new TB_DinhKhoanDao(Session, Stateless).SaveAll(new List<TB_DinhKhoan> { no, co });
-            var nhom = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "HH", DMS_NhomType = new DMS_NhomType { ID = "HH", TypeID = 1 } };
-            new DMS_NhomTypeDao(Session, Stateless).Savetype(nhom.DMS_NhomType);
-            new DMS_NhomChiTietDao(Session, Stateless).SaveRow(nhom);
-            var gao = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "GAO", IDNhom = nhom.ID };
-            var muoi = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "MUOI", IDNhom = nhom.ID };
+            var nhom = Nhom("HH", 1);
+            var gao = ChiTiet(nhom, "GAO");
+            var muoi = ChiTiet(nhom, "MUOI");
             new DM_ChiTietDao<DM_ChiTiet>(Session, Stateless).SavelistDMCT(new List<DM_ChiTiet> { gao, muoi });
             Session.Clear();
 

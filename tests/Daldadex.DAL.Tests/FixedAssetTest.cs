@@ -13,15 +13,11 @@ namespace Daldadex.DAL.Tests
         public void FixedAssetsAndDepreciation()
         {
             var dao = new DM_ChiTietTaiSanDao(Session, Stateless);
-            var taiSan = new DMS_NhomType { ID = "TS", TypeID = 4 };
-            var khac = new DMS_NhomType { ID = "KH", TypeID = 1 };
-            var nhom = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "TSCD", DMS_NhomType = taiSan };
-            var nhomKhac = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "KH", DMS_NhomType = khac };
-            new DMS_NhomTypeDao(Session, Stateless).SaveAll(new List<DMS_NhomType> { taiSan, khac });
-            new DMS_NhomChiTietDao(Session, Stateless).SaveRowList(new List<DMS_NhomChiTiet> { nhom, nhomKhac });
-            var ctXe = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "XE", MaAo = "XE", IDNhom = nhom.ID };
-            var ctMay = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "MAY", MaAo = "XE^MAY", Cha = ctXe.ID, IDNhom = nhom.ID };
-            var ctKhac = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "K", MaAo = "K", IDNhom = nhomKhac.ID };
+            var nhom = Nhom("TSCD", 4);
+            var nhomKhac = Nhom("KH", 1);
+            var ctXe = ChiTiet(nhom, "XE");
+            var ctMay = ChiTiet(nhom, "MAY", "XE^MAY", ctXe.ID);
+            var ctKhac = ChiTiet(nhomKhac, "K");
             dao.SaveCT(ctXe);
             dao.SaveCT(ctMay);
             dao.SaveCT(ctKhac);
@@ -57,7 +53,7 @@ namespace Daldadex.DAL.Tests
             Assert.Equal(ctMay.ID, dao.GetTaiSanCauHinh("TSCD").Single().DM_ChiTiet.ID);
 
             var lct = new DM_LoaiChungTu { ID = Guid.NewGuid(), Ma = "KH" };
-            var ct = new TB_ChungTu { IDChungTu = Guid.NewGuid(), DM_LoaiChungTu = lct, SoChungTu = "KH01", NgayGhiSo = DateTime.Today, NgayChungTu = DateTime.Today };
+            var ct = ChungTu(lct, "KH01", DateTime.Today, null);
             new DM_LoaiChungTuDao(Session, Stateless).SaveRow(lct);
             new TB_ChungTuDao(Session, Stateless).SaveChungTu(ct);
             new TB_ChungTuDao(Session, Stateless).UpdateTSKhauHao(ct, 1, 1);
@@ -71,9 +67,9 @@ namespace Daldadex.DAL.Tests
             var tk2111 = TaiKhoan("2111");
             var tk2141 = TaiKhoan("2141");
             new DM_TaiKhoanDao(Session, Stateless).SaveAll(new List<DM_TaiKhoan> { tk2111, tk2141 });
-            var no = new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk2111, SoTien = 100, HeSo = 1 };
-            var co = new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk2111, SoTien = 100, HeSo = -1 };
-            var khacTK = new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk2141, SoTien = 100, HeSo = 1 };
+            var no = DinhKhoan(ct, tk2111, 100, 1);
+            var co = DinhKhoan(ct, tk2111, 100, -1);
+            var khacTK = DinhKhoan(ct, tk2141, 100, 1);
             new TB_DinhKhoanDao(Session, Stateless).SaveAll(new List<TB_DinhKhoan> { no, co, khacTK });
             var rows = new[] { no, co, khacTK }.Select(d => new TB_ChiTietRow { IDChiTietRow = Guid.NewGuid(), TB_DinhKhoan = d }).ToList();
             new TB_ChiTietRowDao(Session, Stateless).SaveAll(rows);
@@ -87,11 +83,7 @@ namespace Daldadex.DAL.Tests
 
             dao.DeleteDMChiTietTaiSan(tsKhac);
             Assert.Equal(2, Session.Query<DM_ChiTietTaiSan>().Count());
-            using (var tx = Session.BeginTransaction())
-            {
-                Session.Save(new DMS_KhauHao { ID = Guid.NewGuid() });
-                tx.Commit();
-            }
+            Save(new DMS_KhauHao { ID = Guid.NewGuid() });
             Assert.Single(new DMS_KhauHaoDao(Session, Stateless).GetListKhauHao());
         }
     }

@@ -24,12 +24,7 @@ namespace Daldadex.DAL.Tests
             Assert.Equal(new[] { "An, Huế", "Bình, Vinh" }, dao.List().Select(d => d.HoTen + ", " + d.DiaChi).OrderBy(d => d));
 
             var an = new DM_DoiTuong { IdDoiTuong = Guid.NewGuid(), HoTen = "An" };
-            using (var tx = Session.BeginTransaction())
-            {
-                Session.Save(an);
-                Session.Save(new DM_DoiTuong { IdDoiTuong = Guid.NewGuid(), HoTen = "Bình" });
-                tx.Commit();
-            }
+            Save(an, new DM_DoiTuong { IdDoiTuong = Guid.NewGuid(), HoTen = "Bình" });
             dao.Del(an);
             Session.Clear();
             Assert.Equal("Bình", Session.Query<DM_DoiTuong>().Single().HoTen);

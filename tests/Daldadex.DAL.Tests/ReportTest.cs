@@ -49,13 +49,9 @@ namespace Daldadex.DAL.Tests
             chiTieuDao.SaveTBS_TCReportChiTieu(new TBS_TCReportChiTieus { IDCT = Guid.NewGuid(), MaReport = "B02", STT = 0 });
             Assert.Equal(new[] { 1, 2 }, chiTieuDao.GetReportChiTieusDVMaReport("B01").Select(c => c.STT));
 
-            using (var tx = Session.BeginTransaction())
-            {
-                Session.Save(new TBS_TCReportCols { ID = Guid.NewGuid(), MaReport = "B01", IDCol = 1 });
-                Session.Save(new TBS_TCReportCols { ID = Guid.NewGuid(), MaReport = "B02", IDCol = 2 });
-                Session.Save(new TBS_TCCachTinh { ID = Guid.NewGuid() });
-                tx.Commit();
-            }
+            Save(new TBS_TCReportCols { ID = Guid.NewGuid(), MaReport = "B01", IDCol = 1 },
+                new TBS_TCReportCols { ID = Guid.NewGuid(), MaReport = "B02", IDCol = 2 },
+                new TBS_TCCachTinh { ID = Guid.NewGuid() });
             Assert.Equal(1, dao.GetReportReportCol("B01").Single().IDCol);
             Assert.Equal("B02", dao.GetReportReportColDVIDCol(2).Single().MaReport);
             Assert.Single(dao.GetDaTa());

@@ -25,20 +25,17 @@ namespace Daldadex.DAL.Tests
             new TB_ChungTuDao(Session, Stateless).SaveAll(ct);
             var dk = ct.SelectMany(c => new[]
             {
-                new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = c, DM_TaiKhoan = tk1331, SoTien = 10, HeSo = 1 },
-                new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = c, DM_TaiKhoan = tk111, SoTien = 10, HeSo = -1 }
+                DinhKhoan(c, tk1331, 10, 1),
+                DinhKhoan(c, tk111, 10, -1)
             }).ToList();
             new TB_DinhKhoanDao(Session, Stateless).SaveAll(dk);
             var rows = new[] { dk[0], dk[4] }.Select(d => new TB_ChiTietRow { IDChiTietRow = Guid.NewGuid(), TB_DinhKhoan = d }).ToList();
             new TB_ChiTietRowDao(Session, Stateless).SaveAll(rows);
-            var type = new DMS_NhomType { ID = "T", TypeID = 1 };
-            new DMS_NhomTypeDao(Session, Stateless).Savetype(type);
-            var tt60 = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "TT60", DMS_NhomType = type };
-            var khach = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "KH", DMS_NhomType = type };
-            new DMS_NhomChiTietDao(Session, Stateless).SaveRowList(new List<DMS_NhomChiTiet> { tt60, khach });
-            var thue10 = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "10%", IDNhom = tt60.ID };
-            var thue5 = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "05%", IDNhom = tt60.ID };
-            var kh = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "KH01", IDNhom = khach.ID };
+            var tt60 = Nhom("TT60");
+            var khach = Nhom("KH");
+            var thue10 = ChiTiet(tt60, "10%");
+            var thue5 = ChiTiet(tt60, "05%");
+            var kh = ChiTiet(khach, "KH01");
             new DM_ChiTietDao<DM_ChiTiet>(Session, Stateless).SavelistDMCT(new List<DM_ChiTiet> { thue10, thue5, kh });
             new TB_ChiTietDao(Session, Stateless).SaveAll(new List<TB_ChiTiet>
             {

@@ -11,16 +11,6 @@ namespace Daldadex.DAL.Tests
     {
         private readonly DM_LoaiChungTu phieuThu = new DM_LoaiChungTu { ID = Guid.NewGuid(), Ma = "PT" };
 
-        private TB_ChungTu ChungTu(string so, DateTime ngay, string flag = "PS")
-        {
-            return new TB_ChungTu { IDChungTu = Guid.NewGuid(), DM_LoaiChungTu = phieuThu, SoChungTu = so, Flag = flag, NgayGhiSo = ngay, NgayChungTu = ngay };
-        }
-
-        private static TB_DinhKhoan DinhKhoan(TB_ChungTu ct, DM_TaiKhoan tk, decimal soTien, int heSo)
-        {
-            return new TB_DinhKhoan { IDDinhKhoan = Guid.NewGuid(), TB_ChungTu = ct, DM_TaiKhoan = tk, SoTien = soTien, HeSo = heSo, Flag = "PS" };
-        }
-
         [Fact]
         public void BalancePerAccountOfTheExamplesVoucher()
         {
@@ -30,7 +20,7 @@ namespace Daldadex.DAL.Tests
             taiKhoanDao.SaveAll(new List<DM_TaiKhoan> { tienMat, doanhThu });
             new DM_LoaiChungTuDao(Session, Stateless).SaveRow(phieuThu);
             var chungTuDao = new TB_ChungTuDao(Session, Stateless);
-            var ct = ChungTu("PT0001", new DateTime(2026, 12, 10));
+            var ct = ChungTu(phieuThu, "PT0001", new DateTime(2026, 12, 10));
             chungTuDao.SaveChungTu(ct);
             new TB_DinhKhoanDao(Session, Stateless).SaveAll(new List<TB_DinhKhoan>
             {
@@ -48,12 +38,12 @@ namespace Daldadex.DAL.Tests
             var dao = new TB_ChungTuDao(Session, Stateless);
             var phieuChi = new DM_LoaiChungTu { ID = Guid.NewGuid(), Ma = "PC" };
             new DM_LoaiChungTuDao(Session, Stateless).SaveAll(new List<DM_LoaiChungTu> { phieuThu, phieuChi });
-            var pt2 = ChungTu("PT02", new DateTime(2026, 3, 1));
-            var pt1 = ChungTu("PT01", new DateTime(2026, 3, 1), "KC_LAI");
-            var pt0 = ChungTu("PT00", new DateTime(2026, 1, 5), null);
-            var soDu = ChungTu("PT03", new DateTime(2026, 1, 1), "SD");
-            var namTruoc = ChungTu("PT09", new DateTime(2025, 12, 31));
-            var chi = ChungTu("PT01", new DateTime(2026, 2, 1));
+            var pt2 = ChungTu(phieuThu, "PT02", new DateTime(2026, 3, 1));
+            var pt1 = ChungTu(phieuThu, "PT01", new DateTime(2026, 3, 1), "KC_LAI");
+            var pt0 = ChungTu(phieuThu, "PT00", new DateTime(2026, 1, 5), null);
+            var soDu = ChungTu(phieuThu, "PT03", new DateTime(2026, 1, 1), "SD");
+            var namTruoc = ChungTu(phieuThu, "PT09", new DateTime(2025, 12, 31));
+            var chi = ChungTu(phieuThu, "PT01", new DateTime(2026, 2, 1));
             chi.DM_LoaiChungTu = new DM_LoaiChungTu { ID = phieuChi.ID };
             dao.SaveAll(new List<TB_ChungTu> { pt2, pt1, pt0, soDu, namTruoc, chi });
             Session.Clear();
@@ -69,12 +59,10 @@ namespace Daldadex.DAL.Tests
 
             var tk156 = TaiKhoan("156");
             new DM_TaiKhoanDao(Session, Stateless).saveRow(tk156);
-            var nhom = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "HH", DMS_NhomType = new DMS_NhomType { ID = "HH", TypeID = 1 } };
-            new DMS_NhomTypeDao(Session, Stateless).Savetype(nhom.DMS_NhomType);
-            new DMS_NhomChiTietDao(Session, Stateless).SaveRow(nhom);
-            var hang = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "GAO", IDNhom = nhom.ID };
-            var khoA = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "KHOA", IDNhom = nhom.ID };
-            var khoB = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "KHOB", IDNhom = nhom.ID };
+            var nhom = Nhom("HH", 1);
+            var hang = ChiTiet(nhom, "GAO");
+            var khoA = ChiTiet(nhom, "KHOA");
+            var khoB = ChiTiet(nhom, "KHOB");
             new DM_ChiTietDao<DM_ChiTiet>(Session, Stateless).SavelistDMCT(new List<DM_ChiTiet> { hang, khoA, khoB });
             var dk = DinhKhoan(Session.Get<TB_ChungTu>(pt2.IDChungTu), tk156, 0, 1);
             new TB_DinhKhoanDao(Session, Stateless).SaveDinhKhoan(dk);
@@ -102,12 +90,12 @@ namespace Daldadex.DAL.Tests
             new DM_TaiKhoanDao(Session, Stateless).SaveAll(new List<DM_TaiKhoan> { tk111, tk511 });
             new DM_LoaiChungTuDao(Session, Stateless).SaveRow(phieuThu);
             var ngay = new DateTime(2026, 5, 1);
-            var tot = ChungTu("PT01", ngay);
-            var lechNgay = ChungTu("PT02", ngay);
+            var tot = ChungTu(phieuThu, "PT01", ngay);
+            var lechNgay = ChungTu(phieuThu, "PT02", ngay);
             lechNgay.NgayChungTu = ngay.AddDays(1);
-            var trung = ChungTu("PT02", ngay);
-            var lechTien = ChungTu("PT03", ngay);
-            var thieuChiTiet = ChungTu("PT04", ngay);
+            var trung = ChungTu(phieuThu, "PT02", ngay);
+            var lechTien = ChungTu(phieuThu, "PT03", ngay);
+            var thieuChiTiet = ChungTu(phieuThu, "PT04", ngay);
             new TB_ChungTuDao(Session, Stateless).SaveAll(new List<TB_ChungTu> { tot, lechNgay, trung, lechTien, thieuChiTiet });
 
             var totNo = DinhKhoan(tot, tk111, 100, 1);
@@ -121,10 +109,8 @@ namespace Daldadex.DAL.Tests
                 new TB_ChiTietRow { IDChiTietRow = Guid.NewGuid(), TB_DinhKhoan = totNo },
                 new TB_ChiTietRow { IDChiTietRow = Guid.NewGuid(), TB_DinhKhoan = dao.HGetByID(thieuChiTiet).First() }
             });
-            var nhom = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "KH", DMS_NhomType = new DMS_NhomType { ID = "KH", TypeID = 1 } };
-            new DMS_NhomTypeDao(Session, Stateless).Savetype(nhom.DMS_NhomType);
-            new DMS_NhomChiTietDao(Session, Stateless).SaveRow(nhom);
-            var khach = new DM_ChiTiet { ID = Guid.NewGuid(), Ma = "KH01", IDNhom = nhom.ID };
+            var nhom = Nhom("KH", 1);
+            var khach = ChiTiet(nhom, "KH01");
             new DM_ChiTietDao<DM_ChiTiet>(Session, Stateless).SaveRow(khach);
             new TB_ChiTietDao(Session, Stateless).SaveRow(new TB_ChiTiet { IDChiTiet = Guid.NewGuid(), TB_ChiTietRow = new TB_ChiTietRowDao(Session, Stateless).HGetByID(totNo).Single(), DM_ChiTiet = khach });
             Session.Clear();

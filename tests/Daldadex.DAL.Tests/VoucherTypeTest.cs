@@ -57,22 +57,16 @@ namespace Daldadex.DAL.Tests
             var reportDao = new DMS_ChungTuReportDao(Session, Stateless);
             foreach (var r in new[] { an, phieu, soCai }) reportDao.SaveRow(r);
             reportDao.SaveAll(new[] { an, phieu, soCai }.Select(r => new DM_LoaiChungTuReport { ID = Guid.NewGuid(), DM_LoaiChungTu = thu, DMS_ChungTuReport = r }).ToList());
-            var type = new DMS_NhomType { ID = "T", TypeID = 1 };
-            var nhom = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "KH", DMS_NhomType = type };
-            var nhomCha = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "DT", TrangThaiCha = true, DMS_NhomType = type };
-            new DMS_NhomTypeDao(Session, Stateless).Savetype(type);
-            new DMS_NhomChiTietDao(Session, Stateless).SaveRowList(new List<DMS_NhomChiTiet> { nhom, nhomCha });
+            var nhom = Nhom("KH");
+            var nhomCha = new DMS_NhomChiTiet { ID = Guid.NewGuid(), Ma = "DT", TrangThaiCha = true, DMS_NhomType = nhom.DMS_NhomType };
+            new DMS_NhomChiTietDao(Session, Stateless).SaveRowList(new List<DMS_NhomChiTiet> { nhomCha });
             var chiTietDao = new DM_LoaiChungTuChiTietDao(Session, Stateless);
             var lctct = new DM_LoaiChungTuChiTiet { ID = Guid.NewGuid(), DM_LoaiChungTu = thu, DMS_NhomChiTiet = nhom };
             chiTietDao.SaveAll(new List<DM_LoaiChungTuChiTiet> { lctct, new DM_LoaiChungTuChiTiet { ID = Guid.NewGuid(), DM_LoaiChungTu = chi, DMS_NhomChiTiet = nhom } });
-            var ct = new TB_ChungTu { IDChungTu = Guid.NewGuid(), DM_LoaiChungTu = thu, SoChungTu = "PT01", NgayGhiSo = DateTime.Today, NgayChungTu = DateTime.Today };
+            var ct = ChungTu(thu, "PT01", DateTime.Today, null);
             new TB_ChungTuDao(Session, Stateless).SaveChungTu(ct);
-            using (var tx = Session.BeginTransaction())
-            {
-                Session.Save(new TB_NghiepVu { IDNghiepVu = Guid.NewGuid(), Ten = "Thu tiền", DM_LoaiChungTu = chi });
-                Session.Save(new DMS_DinhKhoanMau { ID = Guid.NewGuid(), DM_LoaiChungTu = chi });
-                tx.Commit();
-            }
+            Save(new TB_NghiepVu { IDNghiepVu = Guid.NewGuid(), Ten = "Thu tiền", DM_LoaiChungTu = chi },
+                new DMS_DinhKhoanMau { ID = Guid.NewGuid(), DM_LoaiChungTu = chi });
 
             Assert.Equal(2, dao.listChungTuTK(thu).Count);
             Assert.Equal(3, dao.listChungTuReport(thu).Count);
