@@ -71,7 +71,7 @@ namespace Daldadex.DAL
 
         public decimal SoDuTK(DM_TaiKhoan tk)
         {
-            var kq = (from  aa in normalSession.Query<TB_DinhKhoan>()where aa.DM_TaiKhoan.IDTaiKhoan == tk.IDTaiKhoan select aa).Sum(tt => tt.SoTien * tt.HeSo);
+            var kq = (from  aa in normalSession.Query<TB_DinhKhoan>()where aa.DM_TaiKhoan.IDTaiKhoan == tk.IDTaiKhoan select aa).Sum(tt => (decimal?)(tt.SoTien * tt.HeSo)) ?? 0;
             return kq;
         }
         public decimal TonKho(string kho, string hanghoa)

@@ -17,7 +17,8 @@ namespace Daldadex.DAL.Tests
             var taiKhoanDao = new DM_TaiKhoanDao(Session, Stateless);
             var tienMat = TaiKhoan("111");
             var doanhThu = TaiKhoan("511");
-            taiKhoanDao.SaveAll(new List<DM_TaiKhoan> { tienMat, doanhThu });
+            var tienGui = TaiKhoan("112");
+            taiKhoanDao.SaveAll(new List<DM_TaiKhoan> { tienMat, doanhThu, tienGui });
             new DM_LoaiChungTuDao(Session, Stateless).SaveRow(phieuThu);
             var chungTuDao = new TB_ChungTuDao(Session, Stateless);
             var ct = ChungTu(phieuThu, "PT0001", new DateTime(2026, 12, 10));
@@ -29,6 +30,7 @@ namespace Daldadex.DAL.Tests
 
             Assert.Equal(5000000000.5m, chungTuDao.SoDuTK(tienMat));
             Assert.Equal(-5000000000m, chungTuDao.SoDuTK(doanhThu));
+            Assert.Equal(0m, chungTuDao.SoDuTK(tienGui));
             Assert.Equal("PT0001", chungTuDao.ListBy(phieuThu, 2026).Single().SoChungTu);
         }
 
@@ -119,6 +121,10 @@ namespace Daldadex.DAL.Tests
             Assert.Equal(2, dao.HGetByID(lechTien).Count);
             Assert.Equal(new[] { 5m, 90m, 100m }, dao.GetDinhKhoanDVIDTKHeSo(tk511.IDTaiKhoan, -1).Select(d => d.SoTien).OrderBy(t => t));
             Assert.Equal(100m, dao.LoadTongTienMax("511", -1));
+            Assert.Equal(new[] { 5m, 70m, 100m }, dao.GetDinhKhoanDVIDTKHeSo(tk111.IDTaiKhoan, 1).Select(d => d.SoTien).OrderBy(t => t));
+            Assert.Equal(100m, dao.LoadTongTienMax("111", 1));
+            Assert.Empty(dao.GetDinhKhoanDVIDTKHeSo(tk511.IDTaiKhoan, 1));
+            Assert.Equal(0m, dao.LoadTongTienMax("511", 1));
             Assert.Equal(3, dao.ListReflect(new[] { "111" }).Count);
             Assert.Equal("PT02", dao.ListVoucherDate().Single().SoChungTu);
             Assert.Equal(new[] { lechNgay.IDChungTu, trung.IDChungTu }.OrderBy(i => i), dao.ListDoubleVoucher().Select(c => c.IDChungTu).OrderBy(i => i));

@@ -85,16 +85,16 @@ namespace Daldadex.DAL
 
         public IList<TB_DinhKhoan> GetDinhKhoanDVIDTKHeSo(Guid idTaiKhoan, int HeSo)
         {
-            List<TB_DinhKhoan> ll = normalSession.Query<TB_DinhKhoan>().Where(d => d.DM_TaiKhoan.IDTaiKhoan == idTaiKhoan && d.HeSo == -1).ToList();
+            List<TB_DinhKhoan> ll = normalSession.Query<TB_DinhKhoan>().Where(d => d.DM_TaiKhoan.IDTaiKhoan == idTaiKhoan && d.HeSo == HeSo).ToList();
             return ll;
         }
 
         public decimal LoadTongTienMax(string Ma, int HeSo)
         {
             decimal max = normalSession.Query<TB_DinhKhoan>().
-                Where(d => d.DM_TaiKhoan.Ma == Ma && d.HeSo == -1).
-                Select(d => d.SoTien).
-                Max();
+                Where(d => d.DM_TaiKhoan.Ma == Ma && d.HeSo == HeSo).
+                Select(d => (decimal?)d.SoTien).
+                Max() ?? 0;
             return Decimal.Parse(max.ToString());
         }
 
