@@ -76,6 +76,7 @@ namespace Daldadex.DAL
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
         public void SaveRow(DMS_ChungTuReport item)

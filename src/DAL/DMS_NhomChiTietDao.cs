@@ -186,7 +186,7 @@ namespace Daldadex.DAL
         }
         public int LoadSTTMax()
         {
-           string s = normalSession.Query<DMS_NhomChiTiet>().Select(d => d.STT).Max().ToString();
+           string s = normalSession.Query<DMS_NhomChiTiet>().Select(d => (int?)d.STT).Max().GetValueOrDefault().ToString();
            return int.Parse(s);
         }
 

@@ -46,7 +46,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.SaveOrUpdate(item);
                     }
-
+                    List.Add(item);
                 }
                 tran.Commit();
             }

@@ -339,6 +339,7 @@ namespace Daldadex.DAL
                         {
                             normalSession.SaveOrUpdate(itemLoai);
                         }
+                        lstRe.Add(itemLoai);
                     }
                     trans.Commit();
                 }

@@ -116,6 +116,8 @@ namespace Daldadex.DAL
                     tran.Commit();
                 }
             }
+            else
+                this.Save(entity);
             return entity;
         }
         public virtual T SaveOrUpdate(T entity)

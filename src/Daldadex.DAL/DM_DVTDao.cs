@@ -47,6 +47,7 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     tr.Commit();
+                    lstCheck.Add(item);
                 }
             }
 

@@ -44,6 +44,9 @@ namespace Daldadex.DAL.Tests
             dao.Delete(hangHoa.ID);
             Session.Flush();
             Assert.Empty(dao.GetAll());
+            dao.Save(new DMS_TinhChatTaiKhoan { ID = Guid.NewGuid(), Ma = "IsTaiSan" }, false);
+            Session.Flush();
+            Assert.Single(dao.GetAll());
         }
     }
 }

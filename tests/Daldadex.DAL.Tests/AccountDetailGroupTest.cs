@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Daldadex.Common.Entity;
+using NHibernate.Exceptions;
 using NHibernate.Linq;
 using Xunit;
 
@@ -45,6 +46,7 @@ namespace Daldadex.DAL.Tests
             dao.DelAll();
             Assert.Equal(3, Session.Query<DM_TaiKhoanChiTiet>().Count());
             Assert.DoesNotContain(l1311.ID, Session.Query<DM_TaiKhoanChiTiet>().Select(l => l.ID));
+            Assert.Throws<GenericADOException>(() => dao.SaveAll(new List<DM_TaiKhoanChiTiet> { new DM_TaiKhoanChiTiet { ID = Guid.NewGuid(), DM_TaiKhoan = TaiKhoan("1313"), DMS_NhomChiTiet = khach } }));
         }
     }
 }

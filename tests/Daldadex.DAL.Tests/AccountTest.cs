@@ -39,6 +39,8 @@ namespace Daldadex.DAL.Tests
             Assert.Equal(4, dao.GetListTaiKhoanNotID(tk111.IDTaiKhoan).Count);
             Assert.Equal(new[] { "111", "511" }, dao.GetTKdbdtaiKhoan(new List<DM_TaiKhoan> { dao.GetDM_TaiKhoanTheoMa("511"), dao.GetDM_TaiKhoanTheoMa("111") }).Select(t => t.Ma));
             Assert.Equal(4, dao.GetAll1(new List<DM_TaiKhoan> { tk111 }, new List<DM_TaiKhoan> { tk131 }).Count);
+            Assert.Equal(new[] { "1111", "1311", "511" }, dao.GetAll1(new List<DM_TaiKhoan> { tk111, tk131 }, new List<DM_TaiKhoan> { tk131 }).Select(t => t.Ma).OrderBy(m => m));
+            Assert.Equal(5, dao.GetAll1(new List<DM_TaiKhoan>(), new List<DM_TaiKhoan>()).Count);
             Assert.Equal("511", dao.ListBiAccount().Single().Ma);
         }
 

@@ -14,6 +14,7 @@ namespace Daldadex.DAL.Tests
         {
             var typeDao = new DMS_NhomTypeDao(Session, Stateless);
             var dao = new DMS_NhomChiTietDao(Session, Stateless);
+            Assert.Equal(0, dao.LoadSTTMax());
             var top = new DMS_NhomType { ID = "TOP", TypeID = 0 };
             var doiTuong = new DMS_NhomType { ID = "DT", TypeID = 4 };
             var kho = new DMS_NhomType { ID = "KHO", TypeID = 128 };

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Daldadex.Common.Entity;
+using NHibernate.Exceptions;
 using NHibernate.Linq;
 using Xunit;
 
@@ -102,6 +103,7 @@ namespace Daldadex.DAL.Tests
             Assert.Empty(Session.Query<DM_LoaiChungTuChiTiet>());
             dao.DeleteDMLoaiChungTu(tongHop.ID);
             Assert.Equal(2, Session.Query<DM_LoaiChungTu>().Count());
+            Assert.Throws<GenericADOException>(() => reportDao.SaveAll(new List<DM_LoaiChungTuReport> { new DM_LoaiChungTuReport { ID = Guid.NewGuid(), DM_LoaiChungTu = new DM_LoaiChungTu { ID = Guid.NewGuid() } } }));
         }
     }
 }

@@ -57,9 +57,11 @@ namespace Daldadex.DAL
         }
         public void DeleteById(Guid ID)
         {
-            normalSession.BeginTransaction();
-            normalSession.Delete(normalSession.Get<DMS_ThuVienAnh>(ID));
-            normalSession.BeginTransaction().Commit();
+            using (ITransaction transaction = normalSession.BeginTransaction())
+            {
+                normalSession.Delete(normalSession.Get<DMS_ThuVienAnh>(ID));
+                transaction.Commit();
+            }
         }
     }
 }

@@ -35,6 +35,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.Save(tblo);
                     }
+                    tblocation.Add(tblo);
                 }
                 transaction.Commit();
 
@@ -84,6 +85,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.SaveOrUpdate(tblo);
                     }
+                    tblocation.Add(tblo);
                 }
                 transaction.Commit();
 
@@ -105,6 +107,7 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     transaction.Commit();
+                    list.Add(item);
                 }
             return list;
         }

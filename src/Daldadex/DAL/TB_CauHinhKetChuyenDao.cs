@@ -33,6 +33,7 @@ namespace Daldadex.DAL
                     else
                         normalSession.SaveOrUpdate(item);
                     transaction.Commit();
+                    lstResult.Add(item);
                 }
             }
             return lstResult;

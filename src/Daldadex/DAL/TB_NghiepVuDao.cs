@@ -25,7 +25,7 @@ namespace Daldadex.DAL
                          normalSession.Merge(item);
                      else
                          normalSession.SaveOrUpdate(item);
-                 
+                     lstResult.Add(item);
              }
              transaction.Commit();
          }

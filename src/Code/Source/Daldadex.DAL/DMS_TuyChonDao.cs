@@ -35,6 +35,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.Save(item);
                     }
+                    list.Add(item);
                 }
                 transaction.Commit();
             }

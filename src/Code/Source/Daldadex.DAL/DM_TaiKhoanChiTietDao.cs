@@ -117,6 +117,7 @@ namespace Daldadex.DAL
             catch(Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
         }
 

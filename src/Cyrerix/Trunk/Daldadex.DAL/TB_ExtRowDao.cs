@@ -33,6 +33,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.SaveOrUpdate(item);
                     }
+                    result.Add(item);
                 }
                 tx.Commit();
             }
@@ -149,6 +150,7 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     tx.Commit();
+                    result.Add(item);
                 }
             }
 

@@ -177,12 +177,12 @@ namespace Daldadex.DAL
         //Lấy danh sách tất cả tài khoản
         public IList<DM_TaiKhoan> GetAll1(IList<DM_TaiKhoan> tk, IList<DM_TaiKhoan> tktc)
         {
-            IList<DM_TaiKhoan> ltk=null;
+            IList<DM_TaiKhoan> ltk = normalSession.Query<DM_TaiKhoan>().ToList();
             foreach (DM_TaiKhoan item in tktc)
             {
                 foreach (DM_TaiKhoan tc in tk)
                 {
-                     ltk = normalSession.Query<DM_TaiKhoan>().Where(t => t.IDTaiKhoan != tc.IDTaiKhoan).ToList();
+                     ltk = ltk.Where(t => t.IDTaiKhoan != tc.IDTaiKhoan).ToList();
                 }
             }
             return ltk;
@@ -369,6 +369,7 @@ namespace Daldadex.DAL
                         normalSession.Merge<DM_TaiKhoan>(item);
                     else
                         normalSession.SaveOrUpdate(item);
+                    ltk.Add(item);
                 }
                 tx.Commit();
             }

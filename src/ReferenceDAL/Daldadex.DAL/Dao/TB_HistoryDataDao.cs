@@ -45,6 +45,7 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     tran.Commit();
+                    returnValue.Add(item);
                 }
             }
             return returnValue;

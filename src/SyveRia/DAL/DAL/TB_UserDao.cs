@@ -95,6 +95,7 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     transaction.Commit();
+                    listid.Add(item);
                 }
             }
             return listid;

@@ -35,6 +35,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.SaveOrUpdate(item);
                     }
+                    returnValue.Add(item);
                 }
                 tran.Commit();
             }
@@ -61,6 +62,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.SaveOrUpdate(item);
                     }
+                    returnValue.Add(item);
                 }
                 tran.Commit();
             }
@@ -182,6 +184,7 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     tran.Commit();
+                    returnValue.Add(item);
                 }
             }
             return returnValue;

@@ -35,6 +35,7 @@ namespace Daldadex.DAL
                     {
                         normalSession.SaveOrUpdate(item);
                     }
+                    re.Add(item);
                 }
                 transaction.Commit();
             }
