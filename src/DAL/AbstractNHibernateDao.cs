@@ -10,13 +10,13 @@ namespace Daldadex.DAL
     /// <summary>  
     /// Implementation of a DAO base using NHibernate for persistence.  
     /// </summary>  
-    /// <typeparam name="T">The persitent type</typeparam>  
+    /// <typeparam name="T">The persistent type</typeparam>  
     /// <typeparam name="IdT">The type of the identifier property for the persistent type</typeparam>  
     public abstract class AbstractNHibernateDao<T, IdT>
     {
         private ISession NHibernateSession;
         private IStatelessSession StatelessSession;
-        private System.Type persitentType = typeof(T);
+        private System.Type persistentType = typeof(T);
         public AbstractNHibernateDao(ISession nhibernateSession, IStatelessSession statelessSession)
         {
             NHibernateSession = nhibernateSession;
@@ -28,11 +28,11 @@ namespace Daldadex.DAL
 
             if (shouldLock)
             {
-                entity = (T)NHibernateSession.Load(persitentType, id, LockMode.Upgrade);
+                entity = (T)NHibernateSession.Load(persistentType, id, LockMode.Upgrade);
             }
             else
             {
-                entity = (T)NHibernateSession.Load(persitentType, id);
+                entity = (T)NHibernateSession.Load(persistentType, id);
             }
 
             return entity;
@@ -47,7 +47,7 @@ namespace Daldadex.DAL
         }
         public virtual List<T> GetByCriteriaStateless(params ICriterion[] criterion)
         {
-            ICriteria criteria = StatelessSession.CreateCriteria(persitentType);
+            ICriteria criteria = StatelessSession.CreateCriteria(persistentType);
 
             foreach (ICriterion criterium in criterion)
             {
@@ -65,7 +65,7 @@ namespace Daldadex.DAL
         }
         public virtual List<T> GetByCriteria(params ICriterion[] criterion)
         {
-            ICriteria criteria = NHibernateSession.CreateCriteria(persitentType);
+            ICriteria criteria = NHibernateSession.CreateCriteria(persistentType);
 
             foreach (ICriterion criterium in criterion)
             {
@@ -76,7 +76,7 @@ namespace Daldadex.DAL
         }
         public virtual List<T> GetByExample(T exampleInstance, params string[] propertiesToExclude)
         {
-            ICriteria criteria = NHibernateSession.CreateCriteria(persitentType);
+            ICriteria criteria = NHibernateSession.CreateCriteria(persistentType);
             Example example = Example.Create(exampleInstance);
 
             foreach (string propertyToExclude in propertiesToExclude)

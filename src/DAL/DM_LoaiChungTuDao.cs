@@ -32,10 +32,10 @@ namespace Daldadex.DAL
                                                   select c.DMS_ChungTuReport).ToList();
             return lstTK;
         }
-        public List<DM_LoaiChungTu> GetLoaiChungTuDVCheck(List<Guid> lstGuil)
+        public List<DM_LoaiChungTu> GetLoaiChungTuDVCheck(List<Guid> lstGuid)
         {
             List<DM_LoaiChungTu> lstDVCheck = (from c in normalSession.Query<DM_LoaiChungTu>()
-                                               where lstGuil.Contains(c.ID)
+                                               where lstGuid.Contains(c.ID)
                                                select c).Distinct().ToList();
             return lstDVCheck;
         }
@@ -292,13 +292,13 @@ namespace Daldadex.DAL
                 .ExecuteUpdate();
 
         }
-        public void SaveLoaiCTTK(List<DM_LoaiChungTuTK> item)
+        public void SaveLoaiCTTK(List<DM_LoaiChungTuTK> items)
         {
             using (var trans = normalSession.BeginTransaction())
             {
-                foreach (var dmchungtutk in item)
+                foreach (var dmchungtutk in items)
                 {
-                    if (item != null)
+                    if (items != null)
                     {
                         if (dmchungtutk.DM_TaiKhoan != null)
                             dmchungtutk.DM_TaiKhoan = normalSession.Load<DM_TaiKhoan>(dmchungtutk.DM_TaiKhoan.IDTaiKhoan);

@@ -17,13 +17,13 @@ namespace Daldadex.DAL
             this.normalSession = sessionConfig;
         }
 
-        public void SaveListTK(IList<DM_TaiKhoanChiTiet> item)
+        public void SaveListTK(IList<DM_TaiKhoanChiTiet> items)
         {
             using (var trans = normalSession.BeginTransaction())
             {
-                foreach (var ctTaiKhoan in item)
+                foreach (var ctTaiKhoan in items)
                 {
-                    if (item != null)
+                    if (items != null)
                     {
                         if (normalSession.Get<DM_TaiKhoanChiTiet>(ctTaiKhoan.ID) != null)
                             normalSession.Merge(ctTaiKhoan);

@@ -21,26 +21,26 @@ namespace Daldadex.DAL
         }
         public IList<TB_ChiTiet> SaveAll(IList<TB_ChiTiet> items)
         {
-            IList<TB_ChiTiet> tblocation = new List<TB_ChiTiet>();
+            IList<TB_ChiTiet> result = new List<TB_ChiTiet>();
             using (ITransaction transaction = normalSession.BeginTransaction())
             {
 
-                foreach (TB_ChiTiet tblo  in items)
+                foreach (TB_ChiTiet item in items)
                 {
-                    if (normalSession.Get<TB_ChiTiet>(tblo.IDChiTiet) != null)
+                    if (normalSession.Get<TB_ChiTiet>(item.IDChiTiet) != null)
                     {
-                        normalSession.Merge(tblo);
+                        normalSession.Merge(item);
                     }
                     else
                     {
-                        normalSession.Save(tblo);
+                        normalSession.Save(item);
                     }
-                    tblocation.Add(tblo);
+                    result.Add(item);
                 }
                 transaction.Commit();
 
             }
-            return tblocation;
+            return result;
         }
         public TB_ChiTiet GetTB_ChiTietTheoIDDanhMuc(Guid id)
         {
@@ -52,15 +52,15 @@ namespace Daldadex.DAL
             using (ITransaction transaction = normalSession.BeginTransaction())
             {
 
-                foreach (TB_ChiTiet tbde in items)
+                foreach (TB_ChiTiet item in items)
                 {
-                    if (normalSession.Get<TB_ChiTiet>(tbde.IDChiTiet) != null)
+                    if (normalSession.Get<TB_ChiTiet>(item.IDChiTiet) != null)
                     {
-                        normalSession.Merge(tbde);
+                        normalSession.Merge(item);
                     }
                     else
                     {
-                        normalSession.SaveOrUpdate(tbde);
+                        normalSession.SaveOrUpdate(item);
                     }
                 }
                 transaction.Commit();
@@ -69,28 +69,28 @@ namespace Daldadex.DAL
         } 
         public IList<TB_ChiTiet> SaveAll(IList<TB_ChiTiet> items,bool isLoad)
         {
-            IList<TB_ChiTiet> tblocation = new List<TB_ChiTiet>();
+            IList<TB_ChiTiet> result = new List<TB_ChiTiet>();
             using (ITransaction transaction = normalSession.BeginTransaction())
             {
 
-                foreach (TB_ChiTiet tblo in items)
+                foreach (TB_ChiTiet item in items)
                 {
-                    if(isLoad && tblo.TB_ChiTietRow != null)
-                        tblo.TB_ChiTietRow = normalSession.Load<TB_ChiTietRow>(tblo.TB_ChiTietRow.IDChiTietRow);
-                    if (normalSession.Get<TB_ChiTiet>(tblo.IDChiTiet) != null)
+                    if(isLoad && item.TB_ChiTietRow != null)
+                        item.TB_ChiTietRow = normalSession.Load<TB_ChiTietRow>(item.TB_ChiTietRow.IDChiTietRow);
+                    if (normalSession.Get<TB_ChiTiet>(item.IDChiTiet) != null)
                     {
-                        normalSession.Merge(tblo);
+                        normalSession.Merge(item);
                     }
                     else
                     {
-                        normalSession.SaveOrUpdate(tblo);
+                        normalSession.SaveOrUpdate(item);
                     }
-                    tblocation.Add(tblo);
+                    result.Add(item);
                 }
                 transaction.Commit();
 
             }
-            return tblocation;
+            return result;
         }
         public IList<TB_ChiTiet> SaveRow(TB_ChiTiet item)
         {

@@ -28,7 +28,7 @@ namespace Daldadex.DAL
 
         public IList<TB_ChungTu> SaveAll(IList<TB_ChungTu> items)
         {
-            IList<TB_ChungTu> List = new List<TB_ChungTu>();
+            IList<TB_ChungTu> result = new List<TB_ChungTu>();
             using (ITransaction tran = normalSession.BeginTransaction())
             {
                 foreach (TB_ChungTu item in items)
@@ -46,11 +46,11 @@ namespace Daldadex.DAL
                     {
                         normalSession.SaveOrUpdate(item);
                     }
-                    List.Add(item);
+                    result.Add(item);
                 }
                 tran.Commit();
             }
-            return List;
+            return result;
         }
         public void SaveChungTu(TB_ChungTu item)
         {

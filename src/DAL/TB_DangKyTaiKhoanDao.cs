@@ -26,25 +26,25 @@ namespace Daldadex.DAL
             return normalSession.Query<TB_DangKyTaiKhoan>().Where(t => taiKhoan.Ma.StartsWith(t.DM_TaiKhoan.Ma)).ToList();
         }
 
-        public void SaveDangKyTaiKhoan(List<TB_DangKyTaiKhoan> item)
+        public void SaveDangKyTaiKhoan(List<TB_DangKyTaiKhoan> items)
         {
             using (ITransaction tran = normalSession.BeginTransaction())
             {
-                foreach (TB_DangKyTaiKhoan tTB_DangKyTaiKhoan in item)
+                foreach (TB_DangKyTaiKhoan dangKy in items)
                 {
-                    if (item != null)
+                    if (items != null)
                     {
-                        if (tTB_DangKyTaiKhoan.DM_TaiKhoan != null)
+                        if (dangKy.DM_TaiKhoan != null)
                         {
-                            tTB_DangKyTaiKhoan.DM_TaiKhoan = normalSession.Load<DM_TaiKhoan>(tTB_DangKyTaiKhoan.DM_TaiKhoan.IDTaiKhoan);
+                            dangKy.DM_TaiKhoan = normalSession.Load<DM_TaiKhoan>(dangKy.DM_TaiKhoan.IDTaiKhoan);
                         }
-                        if (normalSession.Get<TB_DangKyTaiKhoan>(tTB_DangKyTaiKhoan.ID) != null)
+                        if (normalSession.Get<TB_DangKyTaiKhoan>(dangKy.ID) != null)
                         {
-                            normalSession.Merge(tTB_DangKyTaiKhoan);
+                            normalSession.Merge(dangKy);
                         }
                         else
                         {
-                            normalSession.SaveOrUpdate(tTB_DangKyTaiKhoan);
+                            normalSession.SaveOrUpdate(dangKy);
                         }
                     }
                 }
@@ -56,25 +56,25 @@ namespace Daldadex.DAL
         {
             return normalSession.Query<TB_DangKyTaiKhoan>().Where(t => t.DM_TaiKhoan.IDTaiKhoan == tk.IDTaiKhoan && t.Flag != "NHOM" && t.Flag != "NO_TP" && t.Flag != "NHOMPS"&& t.Flag != "NO_TSKH") .ToList();
         }
-        public void SaveSelectDangKyTaiKhoan(IList<TB_DangKyTaiKhoan> item)
+        public void SaveSelectDangKyTaiKhoan(IList<TB_DangKyTaiKhoan> items)
         {
             using (ITransaction tran = normalSession.BeginTransaction())
             {
-                foreach (TB_DangKyTaiKhoan tTB_DangKyTaiKhoan in item)
+                foreach (TB_DangKyTaiKhoan dangKy in items)
                 {
-                    if (item != null)
+                    if (items != null)
                     {
-                        if (tTB_DangKyTaiKhoan.DM_TaiKhoan != null)
+                        if (dangKy.DM_TaiKhoan != null)
                         {
-                            tTB_DangKyTaiKhoan.DM_TaiKhoan = normalSession.Load<DM_TaiKhoan>(tTB_DangKyTaiKhoan.DM_TaiKhoan.IDTaiKhoan);
+                            dangKy.DM_TaiKhoan = normalSession.Load<DM_TaiKhoan>(dangKy.DM_TaiKhoan.IDTaiKhoan);
                         }
-                        if (normalSession.Get<TB_DangKyTaiKhoan>(tTB_DangKyTaiKhoan.ID) != null)
+                        if (normalSession.Get<TB_DangKyTaiKhoan>(dangKy.ID) != null)
                         {
-                            normalSession.Merge(tTB_DangKyTaiKhoan);
+                            normalSession.Merge(dangKy);
                         }
                         else
                         {
-                            normalSession.SaveOrUpdate(tTB_DangKyTaiKhoan);
+                            normalSession.SaveOrUpdate(dangKy);
                         }
                     }
                 }

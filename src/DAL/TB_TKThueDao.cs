@@ -14,7 +14,7 @@ namespace Daldadex.DAL
 {
     public class TB_TKThueDao : AbstractNHibernateDao<TB_TKThue, Guid>
     {
-        #region Methods ( 13) 
+        #region Methods ( 3) 
 
         public TB_TKThueDao(ISession sessionConfig, IStatelessSession statelessSession) : base(sessionConfig, statelessSession) { normalSession = sessionConfig; }
 
@@ -25,7 +25,7 @@ namespace Daldadex.DAL
         /// <returns>List</returns>
         public IList<TB_TKThue> SaveRow(TB_TKThue item)
         {
-            IList<TB_TKThue> listid = new List<TB_TKThue>();
+            IList<TB_TKThue> result = new List<TB_TKThue>();
             if (item != null)
             {
                 using (ITransaction transaction = normalSession.BeginTransaction())
@@ -40,10 +40,10 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     transaction.Commit();
-                    listid.Add(item);
+                    result.Add(item);
                 }
             }
-            return listid;
+            return result;
         }
 
 

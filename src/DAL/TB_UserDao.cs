@@ -80,7 +80,7 @@ namespace Daldadex.DAL
         /// <returns>List</returns>
         public IList<TB_User> SaveRow(TB_User item)
         {
-            IList<TB_User> listid = new List<TB_User>();
+            IList<TB_User> result = new List<TB_User>();
             if (item != null && item.UserName != "" && item.UserFullName!="")
             {
                 using (ITransaction transaction = normalSession.BeginTransaction())
@@ -95,10 +95,10 @@ namespace Daldadex.DAL
                         normalSession.SaveOrUpdate(item);
                     }
                     transaction.Commit();
-                    listid.Add(item);
+                    result.Add(item);
                 }
             }
-            return listid;
+            return result;
         }
 
         public IList<TB_User> CheckLoginAdmin(string name,string pass)
