@@ -108,8 +108,7 @@ namespace Daldadex.DAL
         }
         public DM_LoaiChungTu GetLoaiChungTuTheoDSMaisview(string lstxau, bool view)
         {
-            DM_LoaiChungTu lctu = normalSession.Query<DM_LoaiChungTu>().Where(a => a.Ma == lstxau && a.IsView == view).First();
-            return lctu;
+            return normalSession.Query<DM_LoaiChungTu>().Where(a => a.Ma == lstxau && a.IsView == view).First();
         }
     }
 }

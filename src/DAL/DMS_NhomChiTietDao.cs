@@ -25,7 +25,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DMS_NhomChiTiet> GetListDetail(DM_TaiKhoan tk)
         {
-            var ct = normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => (tk.MaAo.StartsWith(t.DM_TaiKhoan.MaAo.ToString().Trim() + "^") || t.DM_TaiKhoan.MaAo == tk.MaAo) && t.DMS_NhomChiTiet.DMS_NhomType.TypeID != 128);
+            var ct = normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => (tk.MaAo.StartsWith(t.DM_TaiKhoan.MaAo.Trim() + "^") || t.DM_TaiKhoan.MaAo == tk.MaAo) && t.DMS_NhomChiTiet.DMS_NhomType.TypeID != 128);
 
             return ct.Select(a => a.DMS_NhomChiTiet).ToList();
         }
@@ -37,7 +37,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DMS_NhomChiTiet> GetListKho(DM_TaiKhoan tk)
         {
-            var ct = normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => (t.DM_TaiKhoan.MaAo.StartsWith(tk.MaAo.ToString().Trim() + "^") || t.DM_TaiKhoan.MaAo == tk.MaAo) && t.DMS_NhomChiTiet.DMS_NhomType.TypeID == 128);
+            var ct = normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => (t.DM_TaiKhoan.MaAo.StartsWith(tk.MaAo.Trim() + "^") || t.DM_TaiKhoan.MaAo == tk.MaAo) && t.DMS_NhomChiTiet.DMS_NhomType.TypeID == 128);
 
             return ct.Select(a => a.DMS_NhomChiTiet).ToList();
         }
@@ -66,8 +66,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DMS_NhomChiTiet> LoadNhomDVCha(Guid ID)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.Cha == ID).ToList();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.Cha == ID).ToList();
         }
 
         /// <summary>
@@ -77,8 +76,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public DMS_NhomChiTiet LoadDMS_NhomCT(Guid ID)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID == ID).FirstOrDefault();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID == ID).FirstOrDefault();
         }
 
         /// <summary>
@@ -117,8 +115,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DMS_NhomChiTiet> LoadNhomTheoCha(Guid ID)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.MaAo.StartsWith(ID + "^")).ToList();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.MaAo.StartsWith(ID + "^")).ToList();
         }
 
         /// <summary>
@@ -128,8 +125,7 @@ namespace Daldadex.DAL
         public DMS_NhomChiTiet LoadNhomTheoMaNC5()
         {
             
-            var d = normalSession.Query<DMS_NhomChiTiet>().FirstOrDefault(n => n.Ma=="NC5");
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().FirstOrDefault(n => n.Ma=="NC5");
         }
 
         /// <summary>
@@ -139,8 +135,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public DMS_NhomChiTiet LoadNhomDVDanhMucCon(Guid ID)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.DM_ChiTiets.Any(c => c.ID == ID)).FirstOrDefault();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.DM_ChiTiets.Any(c => c.ID == ID)).FirstOrDefault();
         }
 
 
@@ -162,32 +157,27 @@ namespace Daldadex.DAL
         public IList<DMS_NhomChiTiet> GetNhomCTKhacID(Guid id)
         {
             normalSession.Flush();
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID!=id).ToList();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID!=id).ToList();
         }
 
         public DMS_NhomChiTiet GetNhomCTTheoID(Guid id)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID ==id).FirstOrDefault();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID ==id).FirstOrDefault();
         }
 
        
         public IList<DMS_NhomChiTiet> GetCha(Guid ID)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID ==ID).ToList();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.ID ==ID).ToList();
         }
 
         public IList<DMS_NhomChiTiet> GetNhomChaTheotrangThai()
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(n => n.TrangThaiCha==true).ToList();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(n => n.TrangThaiCha==true).ToList();
         }
         public int LoadSTTMax()
         {
-           string s = normalSession.Query<DMS_NhomChiTiet>().Select(d => (int?)d.STT).Max().GetValueOrDefault().ToString();
-           return int.Parse(s);
+           return normalSession.Query<DMS_NhomChiTiet>().Select(d => (int?)d.STT).Max().GetValueOrDefault();
         }
 
         /// <summary>
@@ -197,8 +187,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public DMS_NhomChiTiet GetNhomChiTietDVID(Guid ID)
         {
-            var d = normalSession.Query<DMS_NhomChiTiet>().Where(d1 => d1.ID == ID).FirstOrDefault();
-            return d;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(d1 => d1.ID == ID).FirstOrDefault();
         }
 
 

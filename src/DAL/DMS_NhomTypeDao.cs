@@ -62,8 +62,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DMS_NhomType> LoadTatCa_NhomType()
         {
-            List<DMS_NhomType> lstDMS_NhomType = normalSession.Query<DMS_NhomType>().Where(t => t.TypeID != -1).OrderBy(t=>t.TypeID).ToList();
-            return lstDMS_NhomType;
+            return normalSession.Query<DMS_NhomType>().Where(t => t.TypeID != -1).OrderBy(t=>t.TypeID).ToList();
         }
 
         /// <summary>

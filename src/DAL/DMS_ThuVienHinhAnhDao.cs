@@ -42,9 +42,7 @@ namespace Daldadex.DAL
         public IList<DMS_ThuVienAnh> GetThuVienAnh()
         {
 
-            var getquer = normalSession.Query<DMS_ThuVienAnh>()
-                                       .Select(cc => cc).ToList();
-            return getquer;
+            return normalSession.Query<DMS_ThuVienAnh>().ToList();
         }
         public List<DMS_ThuVienAnh> SelectItem(Guid ID)
         {
@@ -52,8 +50,7 @@ namespace Daldadex.DAL
         }
         public DMS_ThuVienAnh GetThuVienAnhDVID(Guid id)
         {
-            var menu = normalSession.Query<DMS_ThuVienAnh>().Where(cc => cc.ID == id).FirstOrDefault();
-            return menu;
+            return normalSession.Query<DMS_ThuVienAnh>().Where(cc => cc.ID == id).FirstOrDefault();
         }
         public void DeleteById(Guid ID)
         {

@@ -21,8 +21,7 @@ namespace Daldadex.DAL
 
         public IList<DMS_TinhGia> GetTinhGia()
         {
-            var usl = normalSession.Query<DMS_TinhGia>().Where(g=>g.An==true).OrderBy(g=>g.ID).ToList();
-            return usl;
+            return normalSession.Query<DMS_TinhGia>().Where(g=>g.An==true).OrderBy(g=>g.ID).ToList();
         }
     }
 }

@@ -37,8 +37,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DM_ChiTietCongNo> getDMChiTietCongNoByID(DM_ChiTietCongNo ctcn)
         {
-            List<DM_ChiTietCongNo> ll = normalSession.Query<DM_ChiTietCongNo>().Where(c => c.ID == ctcn.ID).ToList();
-            return ll;
+            return normalSession.Query<DM_ChiTietCongNo>().Where(c => c.ID == ctcn.ID).ToList();
         }
 
         /// <summary>
@@ -48,8 +47,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DM_ChiTietCongNo> GetDMChitietcongnoDVMaAo(DM_ChiTietCongNo ctcn)
         {
-            List<DM_ChiTietCongNo> ll = normalSession.Query<DM_ChiTietCongNo>().Where(c =>  c.Cha ==ctcn.ID || c.ID == ctcn.ID).ToList();
-            return ll;
+            return normalSession.Query<DM_ChiTietCongNo>().Where(c =>  c.Cha ==ctcn.ID || c.ID == ctcn.ID).ToList();
         }
 
         /// <summary>
@@ -60,9 +58,7 @@ namespace Daldadex.DAL
         public IList<DM_ChiTietCongNo> getDMChiTietCongNoByIDChiTiet(Guid ID)
         {
             normalSession.Flush();
-            List<DM_ChiTietCongNo> ll = normalSession.Query<DM_ChiTietCongNo>().Where(c => c.ID == ID).ToList();
-
-            return ll;
+            return normalSession.Query<DM_ChiTietCongNo>().Where(c => c.ID == ID).ToList();
         }
 
         /// <summary>
@@ -72,8 +68,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DM_ChiTietCongNo> getDMCTCongNoByMa(string Ma, Guid MaNhom, Guid ID)
         {
-            List<DM_ChiTietCongNo> lsdmctn= normalSession.Query<DM_ChiTietCongNo>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList();
-            return lsdmctn;
+            return normalSession.Query<DM_ChiTietCongNo>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList();
         }
 
         /// <summary>
@@ -84,8 +79,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DM_ChiTietCongNo> getDMCTCongNoByKacID(Guid ID, DMS_NhomChiTiet nhomChiTiet)
         {
-            List<DM_ChiTietCongNo> lsdmctn = normalSession.Query<DM_ChiTietCongNo>().Where(c => c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList();
-            return lsdmctn;
+            return normalSession.Query<DM_ChiTietCongNo>().Where(c => c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList();
         }
 
         /// <summary>
@@ -97,8 +91,7 @@ namespace Daldadex.DAL
         public IList<DM_ChiTietCongNo> GetDMCayThuMucCongNo(string MaAo, DMS_NhomChiTiet nhomChiTiet)
         {
             string ss = MaAo + "^";
-            List<DM_ChiTietCongNo> ll = normalSession.Query<DM_ChiTietCongNo>().OrderBy(c => c.MaAo).Where(c => c.DM_ChiTiet.DMS_NhomChiTiet == nhomChiTiet && (c.MaAo == MaAo || c.MaAo.StartsWith(ss))).ToList();
-            return ll;
+            return normalSession.Query<DM_ChiTietCongNo>().OrderBy(c => c.MaAo).Where(c => c.DM_ChiTiet.DMS_NhomChiTiet == nhomChiTiet && (c.MaAo == MaAo || c.MaAo.StartsWith(ss))).ToList();
         }
 
         public void DeleteDMChiTietCN(DM_ChiTietCongNo ctcn)
@@ -118,12 +111,10 @@ namespace Daldadex.DAL
         {
             if (item != null)
             {
-                DM_ChiTietCongNo dmItem;
                 using (ITransaction transaction = this.normalSession.BeginTransaction())
                 {
 
-                    dmItem = normalSession.Get<DM_ChiTietCongNo>(item.ID);
-                    if (dmItem != null)
+                    if (normalSession.Get<DM_ChiTietCongNo>(item.ID) != null)
                     {
                         normalSession.Merge(item);
                     }
@@ -146,12 +137,10 @@ namespace Daldadex.DAL
         {
             using (ITransaction transaction = this.normalSession.BeginTransaction())
             {
-                DM_ChiTietCongNo dmItem;
                 foreach (DM_ChiTietCongNo item in listcn)
                 {
 
-                    dmItem = normalSession.Get<DM_ChiTietCongNo>(item.ID);
-                    if (dmItem != null)
+                    if (normalSession.Get<DM_ChiTietCongNo>(item.ID) != null)
                     {
                         normalSession.Merge(item);
                     }

@@ -154,9 +154,7 @@ namespace Daldadex.DAL
 
             ICriteria criteria = normalSession.CreateCriteria(typeof(T))
                                       .Add(Restrictions.Eq("ID", idType));
-            T entityNhom = criteria.UniqueResult<T>();
-
-            return entityNhom;
+            return criteria.UniqueResult<T>();
         }
         public IList<DM_ChiTiet> GetList(List<Guid> listID)
         {

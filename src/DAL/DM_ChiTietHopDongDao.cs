@@ -30,10 +30,9 @@ namespace Daldadex.DAL
             return normalSession.Query<DM_ChiTietHopDong>().Where(t => t.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).OrderBy(t => t.MaAo).ToList();
         }
 
-        public IList<DM_ChiTietHopDong> getDMChiTietHopDongByID(Daldadex.Common.Entity.DM_ChiTietHopDong cthd)
+        public IList<DM_ChiTietHopDong> getDMChiTietHopDongByID(DM_ChiTietHopDong cthd)
         {
-            List<DM_ChiTietHopDong> rtn = normalSession.Query<DM_ChiTietHopDong>().Where(c => c.ID == cthd.ID).ToList();
-            return rtn;
+            return normalSession.Query<DM_ChiTietHopDong>().Where(c => c.ID == cthd.ID).ToList();
         }
 
         /// <summary>
@@ -44,40 +43,32 @@ namespace Daldadex.DAL
         public IList<DM_ChiTietHopDong> getDMChiTietHopDongByIDChiTiet(Guid ID)
         {
             normalSession.Clear();
-            List<DM_ChiTietHopDong> hdong = normalSession.Query<DM_ChiTietHopDong>().Where(c => c.ID == ID).ToList();
-            return hdong;
+            return normalSession.Query<DM_ChiTietHopDong>().Where(c => c.ID == ID).ToList();
         }
 
         public IList<DM_ChiTietHopDong> getDMCTHopDongByMa(string Ma, Guid MaNhom, Guid ID)
         {
-            List<DM_ChiTietHopDong> hdong = normalSession.Query<DM_ChiTietHopDong>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList();
-            return hdong; 
+            return normalSession.Query<DM_ChiTietHopDong>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList(); 
         }
 
         public IList<DM_ChiTietHopDong> getDMCTHopDongByKacID(Guid ID, DMS_NhomChiTiet nhomChiTiet)
         {
-            List<DM_ChiTietHopDong> hdong = normalSession.Query<DM_ChiTietHopDong>().Where(c => c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList();
-            return hdong; 
+            return normalSession.Query<DM_ChiTietHopDong>().Where(c => c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList(); 
         }
 
         // Danh sach Danh Muc Hop Dong theo cấu trúc cây thư mục (MaAo)
         public IList<DM_ChiTietHopDong> GetDMCayThuMucHopDong(string MaAo, DMS_NhomChiTiet nhomChiTiet)
         {   
             // Tìm kiếm trên trường MaAo thay vì Ma.
-            List<DM_ChiTietHopDong> rtn = null;
-            rtn = normalSession.Query<DM_ChiTietHopDong>()
+            return normalSession.Query<DM_ChiTietHopDong>()
                 .OrderBy(c=>c.MaAo)
                 .Where(c => c.DM_ChiTiet.DMS_NhomChiTiet == nhomChiTiet && (c.MaAo.StartsWith((MaAo + "").Trim() + "^") || c.MaAo == (MaAo + "").Trim() )).ToList();
-
-            return rtn;
         }
 
         //Danh sách Danh Muc Hop Dong theo ID cha
         public IList<DM_ChiTietHopDong> GetDMChitiethopdongDVMaAo(DM_ChiTietHopDong hd)
         {
-            List<DM_ChiTietHopDong> rtn = null;
-            rtn = normalSession.Query<DM_ChiTietHopDong>().Where(c => c.Cha == hd.ID || c.ID == hd.ID).ToList();
-            return rtn;
+            return normalSession.Query<DM_ChiTietHopDong>().Where(c => c.Cha == hd.ID || c.ID == hd.ID).ToList();
         }
 
         public void DeleteDMChiTietHopDong(DM_ChiTietHopDong cthd)

@@ -31,15 +31,13 @@ namespace Daldadex.DAL
         /// </summary>
         public IList<DM_ChiTietLai> getDMChiTietLaiByID(DM_ChiTietLai ctl)
         {
-            List<DM_ChiTietLai> lstCTL = normalSession.Query<DM_ChiTietLai>().Where(c => c.ID == ctl.ID).ToList();
-            return lstCTL;
+            return normalSession.Query<DM_ChiTietLai>().Where(c => c.ID == ctl.ID).ToList();
         }
 
         public IList<DM_ChiTietLai> getDMChiTietLaiByIDChiTiet(Guid ID)
         {
             normalSession.Flush();
-            List<DM_ChiTietLai> lstCTL = normalSession.Query<DM_ChiTietLai>().Where(c => c.ID== ID).ToList();
-            return lstCTL;
+            return normalSession.Query<DM_ChiTietLai>().Where(c => c.ID== ID).ToList();
         }
 
         /// <summary>
@@ -47,16 +45,14 @@ namespace Daldadex.DAL
         /// </summary>
         public IList<DM_ChiTietLai> getDMCTLaiByMa(string Ma, Guid MaNhom, Guid ID)
         {
-            List<DM_ChiTietLai> lsQuery =normalSession.Query<DM_ChiTietLai>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList() ;
-            return lsQuery;
+            return normalSession.Query<DM_ChiTietLai>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList();
         }
         /// <summary>
         /// Lấy thông tin theo lãi đó có lãi cha hay không
         /// </summary>
         public IList<DM_ChiTietLai> getDMCTLaiByKacID(Guid ID, DMS_NhomChiTiet nhomChiTiet)
         {
-            List<DM_ChiTietLai> lsQuery = normalSession.Query<DM_ChiTietLai>().Where(c => c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList();
-            return lsQuery;
+            return normalSession.Query<DM_ChiTietLai>().Where(c => c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList();
         }
 
         /// <summary>

@@ -28,38 +28,32 @@ namespace Daldadex.DAL
 
         public IList<DM_ChiTietVatTu> getDMChiTietVatTuByID(DM_ChiTietVatTu ctvt)
         {
-            var usl = normalSession.Query<DM_ChiTietVatTu>().Where(c => c.ID == ctvt.ID).ToList();
-            return usl;
+            return normalSession.Query<DM_ChiTietVatTu>().Where(c => c.ID == ctvt.ID).ToList();
         }
         public IList<DM_ChiTietVatTu> getDMChiTietVatTuByIDChiTiet(Guid ID)
         {
             normalSession.Clear();
-            var usl = normalSession.Query<DM_ChiTietVatTu>().Where(c => c.ID == ID).ToList();
-            return usl;
+            return normalSession.Query<DM_ChiTietVatTu>().Where(c => c.ID == ID).ToList();
         }
 
         public IList<DM_ChiTietVatTu> getDMCTVatTuByMa(string Ma, Guid MaNhom, Guid ID)
         {
 
-            var usl = normalSession.Query<DM_ChiTietVatTu>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList();
-            return usl;
+            return normalSession.Query<DM_ChiTietVatTu>().Where(c => c.Ma == Ma && c.IDNhom == MaNhom && c.ID != ID).ToList();
         }
         public IList<DM_ChiTietVatTu> getDMCTVatTuByKacID(Guid ID, DMS_NhomChiTiet nhomChiTiet)
         {
-            var usl = normalSession.Query<DM_ChiTietVatTu>().Where(c=> c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList();
-            return usl;
+            return normalSession.Query<DM_ChiTietVatTu>().Where(c=> c.ID != ID && c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID).ToList();
         }
 
         public IList<DM_ChiTietVatTu> GetDMCayThuMucVatTu(string MaAo, DMS_NhomChiTiet nhomChiTiet)
         {
-            var usl = normalSession.Query<DM_ChiTietVatTu>().OrderBy(c => c.MaAo).Where(c => c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID && (c.MaAo == (MaAo + "").ToString() || c.MaAo.StartsWith((MaAo + "").ToString().Trim() + "^"))).ToList();
-            return usl;
+            return normalSession.Query<DM_ChiTietVatTu>().OrderBy(c => c.MaAo).Where(c => c.DM_ChiTiet.DMS_NhomChiTiet.ID == nhomChiTiet.ID && (c.MaAo == MaAo + "" || c.MaAo.StartsWith((MaAo + "").Trim() + "^"))).ToList();
         }
 
         public IList<DM_ChiTietVatTu> GetDMChitietvattuDVMaAo(DM_ChiTietVatTu vt)
         {
-            var usl = normalSession.Query<DM_ChiTietVatTu>().Where(c => c.Cha == vt.ID || c.ID == vt.ID).ToList();
-            return usl;
+            return normalSession.Query<DM_ChiTietVatTu>().Where(c => c.Cha == vt.ID || c.ID == vt.ID).ToList();
         }
 
         public void DeleteDMChiTietVatTu(DM_ChiTietVatTu ctvt)

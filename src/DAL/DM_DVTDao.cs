@@ -86,8 +86,7 @@ namespace Daldadex.DAL
 
         public IList<DM_DVT> CountDVTByMa(String Ma, Guid ID)
         {
-            var rs = normalSession.Query<DM_DVT>().Where(c => c.MA.ToUpper() == Ma.ToUpper() && c.ID != ID).ToList();
-            return rs;
+            return normalSession.Query<DM_DVT>().Where(c => c.MA.ToUpper() == Ma.ToUpper() && c.ID != ID).ToList();
 
         }
 

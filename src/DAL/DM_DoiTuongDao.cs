@@ -244,8 +244,7 @@ namespace Daldadex.DAL
 
         public IList<DMS_KhauHao> GetListKhauHao()
         {
-            var lstKH = (from c in normalSession.Query<DMS_KhauHao>() select c).ToList();
-            return lstKH;
+            return (from c in normalSession.Query<DMS_KhauHao>() select c).ToList();
         }
 
         #endregion

@@ -20,20 +20,17 @@ namespace Daldadex.DAL
 
         public IList<DM_DonViChiTiet> GetDonViChiTietDuaVaoID(string Ma)
         {
-            var list = (from c in normalSession.Query<DM_DonViChiTiet>() where c.Ma == Ma select c).ToList();
-            return list;
+            return (from c in normalSession.Query<DM_DonViChiTiet>() where c.Ma == Ma select c).ToList();
         }
 
         public DM_DonViChiTiet GetDonViChiTietDuaVaoMa(string Ma)
         {
-            var list = (from c in normalSession.Query<DM_DonViChiTiet>() where c.Ma == Ma select c).FirstOrDefault();
-            return list;
+            return (from c in normalSession.Query<DM_DonViChiTiet>() where c.Ma == Ma select c).FirstOrDefault();
         }
 
         public IList<DM_DonViChiTiet> GetDonViChiTietAll()
         {
-            var list = (from c in normalSession.Query<DM_DonViChiTiet>() select c).ToList();
-            return list;
+            return (from c in normalSession.Query<DM_DonViChiTiet>() select c).ToList();
         }
 
         /// <summary>

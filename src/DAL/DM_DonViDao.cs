@@ -20,14 +20,12 @@ namespace Daldadex.DAL
 
         public IList<DM_DonVi> GetDonViDuaVaoMa(string Ma)
         {
-            var list = (from c in normalSession.Query<DM_DonVi>() where c.Ma == Ma select c).ToList();
-            return list;
+            return (from c in normalSession.Query<DM_DonVi>() where c.Ma == Ma select c).ToList();
         }
 
         public IList<DM_DonVi> GetDonViAll()
         {
-            var list = (from c in normalSession.Query<DM_DonVi>() select c).ToList();
-            return list;
+            return (from c in normalSession.Query<DM_DonVi>() select c).ToList();
         }
 
         public void SaveRow(DM_DonVi item)
@@ -51,8 +49,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public List<DM_DonVi> GetDonViByMa()
         {
-            var list = (from c in normalSession.Query<DM_DonVi>() select c).ToList();
-            return list;
+            return (from c in normalSession.Query<DM_DonVi>() select c).ToList();
         }
 
         /// <summary>
@@ -61,8 +58,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public DM_DonVi getdonvi()
         {
-            var list = (from c in normalSession.Query<DM_DonVi>() select c).FirstOrDefault();
-            return list;
+            return (from c in normalSession.Query<DM_DonVi>() select c).FirstOrDefault();
         }
     }
 }

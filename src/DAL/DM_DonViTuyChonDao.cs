@@ -25,37 +25,31 @@ namespace Daldadex.DAL
 
         public IList<DM_DonViTuyChon> GetDonViTuyChonDuaVaoID(String Ma)
         {
-            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma).ToList();
-
-            return q;
+            return normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma).ToList();
 
         }
 
         public IList<DM_DonViTuyChon> GetDonViTuyChonDuaVaoKey(String Ma, String key)
         {
-            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma && c.Key == key).ToList();
-            return q;
+            return normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma && c.Key == key).ToList();
 
         }
 
         public IList<DM_DonViTuyChon> GetDonViTuyChonAll()
         {
-            var q = normalSession.Query<DM_DonViTuyChon>().Select(c => c).ToList();
-            return q;
+            return normalSession.Query<DM_DonViTuyChon>().Select(c => c).ToList();
 
         }
 
         public IList<DM_DonViTuyChon> GetDonViTuyChonDVKey(String key)
         {
-            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Key == key).ToList();
-            return q;
+            return normalSession.Query<DM_DonViTuyChon>().Where(c => c.Key == key).ToList();
 
         }
 
         public IList<DM_DonViTuyChon> GetDonViTuyChonDVMaDV(String Ma)
         {
-            var q = normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma).ToList();
-            return q;
+            return normalSession.Query<DM_DonViTuyChon>().Where(c => c.Ma == Ma).ToList();
 
         }
 

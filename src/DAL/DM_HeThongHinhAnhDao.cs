@@ -34,41 +34,33 @@ namespace Daldadex.DAL
         public IList<DM_HeThongHinhAnh> GetAll()
         {
             var q = normalSession.Query<DM_HeThongHinhAnh>();
-            var ComboBoxList = (from cc in q select cc).ToList<DM_HeThongHinhAnh>();
-            return ComboBoxList;
+            return (from cc in q select cc).ToList<DM_HeThongHinhAnh>();
         }
         //Lấy tất cả các đối tượng có trong HeThongHinhAnh theo MaLoai
         public IList<DM_HeThongHinhAnh> GetHeThongAnhTheoMaLoai(string MaLoai)
         {
-            var FormList = new List<DM_HeThongHinhAnh>();
             normalSession.Clear();
-            FormList = (from cc in normalSession.Query<DM_HeThongHinhAnh>()
-                        where (cc.MALOAI == MaLoai)
-                        select cc).ToList();
-
-            return FormList;
+            return (from cc in normalSession.Query<DM_HeThongHinhAnh>()
+                    where (cc.MALOAI == MaLoai)
+                    select cc).ToList();
         }
         //Lay tat ca các đối tượng có trong HeThongHinhAnh theo CHA
         public IList<DM_HeThongHinhAnh> GetHeThongTheoCha(Guid CHA)
         {
-            IList<DM_HeThongHinhAnh> ll = normalSession.Query<DM_HeThongHinhAnh>().Where(cc => cc.CHA == CHA).ToList();
-            return ll;
+            return normalSession.Query<DM_HeThongHinhAnh>().Where(cc => cc.CHA == CHA).ToList();
         }
 
         //Lay đối tượng DM_HeThongHinhAnh theo MA
         public DM_HeThongHinhAnh GetHeThongTheoMa(string Ma)
         {
-            DM_HeThongHinhAnh dm = null;
-            dm = normalSession.Query<DM_HeThongHinhAnh>().Where(cc => cc.MA == Ma).FirstOrDefault();
-            return dm;
+            return normalSession.Query<DM_HeThongHinhAnh>().Where(cc => cc.MA == Ma).FirstOrDefault();
         }
 
 
         //trả về tất cả các đối tượng trong ThuVienAnh
         public IList<DMS_ThuVienAnh> GetAllImage()
         {
-            IList<DMS_ThuVienAnh> ll = normalSession.Query<DMS_ThuVienAnh>().ToList();
-            return ll;
+            return normalSession.Query<DMS_ThuVienAnh>().ToList();
         }
     }
 }

@@ -95,8 +95,7 @@ namespace Daldadex.DAL
 
         public DM_LoaiChungTu GetLoaiChungTuDVMaTongHop()
         {
-            var loaict = normalSession.Query<DM_LoaiChungTu>().Where(c => c.Ma == "ACRKT").FirstOrDefault();
-            return loaict;
+            return normalSession.Query<DM_LoaiChungTu>().Where(c => c.Ma == "ACRKT").FirstOrDefault();
         }
 
         public List<DM_LoaiChungTuReport> listChungTuReport(DM_LoaiChungTu tk)

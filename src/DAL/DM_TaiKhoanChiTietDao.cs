@@ -85,8 +85,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<DM_TaiKhoan> GetByGroup(DMS_NhomChiTiet nhomCT)
         {
-            var query = ( from cc in normalSession.Query<DM_TaiKhoanChiTiet>() where cc.DMS_NhomChiTiet.ID == nhomCT.ID select cc.DM_TaiKhoan ).ToList();
-            return query;
+            return ( from cc in normalSession.Query<DM_TaiKhoanChiTiet>() where cc.DMS_NhomChiTiet.ID == nhomCT.ID select cc.DM_TaiKhoan ).ToList();
         }
 
         /// <summary>

@@ -22,21 +22,16 @@ namespace Daldadex.DAL
         }
         public DM_TaiKhoan GetDM_TaiKhoanTheoMa(string  Ma)
         {
-            DM_TaiKhoan tkf;
-            tkf = normalSession.Query<DM_TaiKhoan>().Where(c=> c.Ma == Ma).FirstOrDefault();
-            return tkf;
+            return normalSession.Query<DM_TaiKhoan>().Where(c=> c.Ma == Ma).FirstOrDefault();
         }
 
         public DM_TaiKhoan GetDM_TaiKhoanTheoID(Guid ID)
         {
-            DM_TaiKhoan tkf= normalSession.Query<DM_TaiKhoan>().Where(c => c.IDTaiKhoan==ID).FirstOrDefault();
-            return tkf;
+            return normalSession.Query<DM_TaiKhoan>().Where(c => c.IDTaiKhoan==ID).FirstOrDefault();
         }
         public IList<DM_TaiKhoanChiTiet> GetTaiKhoanChiTiet()
         {
-            List<DM_TaiKhoanChiTiet> ls = normalSession.Query<DM_TaiKhoanChiTiet>().Select(c => c).ToList();
-
-            return ls;
+            return normalSession.Query<DM_TaiKhoanChiTiet>().Select(c => c).ToList();
         }
 
         public override List<DM_TaiKhoan> GetAll()
@@ -54,14 +49,11 @@ namespace Daldadex.DAL
         }
         public IList<DM_TaiKhoan> getTaiKhoanByMa(string Ma, Guid IDTaiKhoan)
         {
-            List<DM_TaiKhoan> ltkf;
-            ltkf = normalSession.Query<DM_TaiKhoan>().Where(c => (c.Ma == Ma) && (c.IDTaiKhoan != IDTaiKhoan)).ToList();
-            return ltkf;
+            return normalSession.Query<DM_TaiKhoan>().Where(c => (c.Ma == Ma) && (c.IDTaiKhoan != IDTaiKhoan)).ToList();
         }
         public IList<DM_TaiKhoan> ListBiAccount()
         {
-            var tk = normalSession.Query<DM_TaiKhoan>().Where(c => c.FlagSoDu == "3" || c.FlagSoDu=="4").ToList();
-                return tk;
+            return normalSession.Query<DM_TaiKhoan>().Where(c => c.FlagSoDu == "3" || c.FlagSoDu=="4").ToList();
         }
         public IList<DM_TaiKhoan> ListKind(DM_LoaiChungTu lct, int heSo)
         {
@@ -74,8 +66,7 @@ namespace Daldadex.DAL
         }
         public IList<DM_TaiKhoan> ListTSPS()
         {
-            var aa = normalSession.Query<TB_DinhKhoan>().Where(t => !(t.Flag == "SD" && t.SoTien == 0)).Select(tt => tt.DM_TaiKhoan).Distinct().ToList();
-            return aa;
+            return normalSession.Query<TB_DinhKhoan>().Where(t => !(t.Flag == "SD" && t.SoTien == 0)).Select(tt => tt.DM_TaiKhoan).Distinct().ToList();
         }
         public IList<DM_TaiKhoan> ListAccountReord()
         {
@@ -95,8 +86,7 @@ namespace Daldadex.DAL
             sql += " inner join DM_TAIKHOAN tk on tk.IDTAIKHOAN=dk.IDTAIKHOAN";
             sql += " inner join DM_TAIKHOANCHITIET ct on ct.IDTAIKHOAN=tk.IDTAIKHOAN";
             sql += " where :ss like ('%' ||  dk.Flag || '%'))";
-            var lct = normalSession.CreateSQLQuery(sql).AddEntity(typeof(DM_ChiTiet)).SetString("ss", ss).List<DM_ChiTiet>();
-            return lct;
+            return normalSession.CreateSQLQuery(sql).AddEntity(typeof(DM_ChiTiet)).SetString("ss", ss).List<DM_ChiTiet>();
         }
         public DM_TaiKhoan saveRow(DM_TaiKhoan item)
         {
@@ -141,24 +131,20 @@ namespace Daldadex.DAL
 
         public IList<DM_TaiKhoan> ListAccount()
         {
-            var tkg = normalSession.Query<DM_TaiKhoan>().OrderBy(c => c.Ma).ToList();
-            return tkg;
+            return normalSession.Query<DM_TaiKhoan>().OrderBy(c => c.Ma).ToList();
         }
         public IList<DM_TaiKhoan> ListAccount(string ss)
         {
-            var tkg = normalSession.Query<DM_TaiKhoan>().Where(c => (!ss.Contains(c.Ma))).OrderBy(c => c.Ma).ToList();
-            return tkg;
+            return normalSession.Query<DM_TaiKhoan>().Where(c => (!ss.Contains(c.Ma))).OrderBy(c => c.Ma).ToList();
         }
         public IList<DM_TaiKhoan> ListReload(String[] arr)
         {
             string sql = "select m from DM_TaiKhoan as m where m.Ma in (:arr)";
-            IList<DM_TaiKhoan> ls = normalSession.CreateQuery(sql).SetParameterList("arr", arr).List<DM_TaiKhoan>();
-            return ls;
+            return normalSession.CreateQuery(sql).SetParameterList("arr", arr).List<DM_TaiKhoan>();
         }
         public IList<DM_TaiKhoan> ListDetail()
         {
-            var tkg = normalSession.Query<DM_TaiKhoanChiTiet>().Where(tt => tt.DMS_NhomChiTiet.IsDelete==false).Select(cc => cc.DM_TaiKhoan).Distinct().ToList();
-            return tkg;
+            return normalSession.Query<DM_TaiKhoanChiTiet>().Where(tt => tt.DMS_NhomChiTiet.IsDelete==false).Select(cc => cc.DM_TaiKhoan).Distinct().ToList();
         }
            public IList<DM_TaiKhoan> ListAccountDetail()
            {            
@@ -166,13 +152,11 @@ namespace Daldadex.DAL
                         join b in normalSession.Query<TB_DangKyTaiKhoan>()
                         on a.DM_TaiKhoan equals b.DM_TaiKhoan
                         select new { a, b };
-               var query = tk.Where(h => (h.b.Flag == "IsVatTu") || (h.b.Flag == "IsHangHoa")).OrderBy(h => h.a.DM_TaiKhoan.Ma).Select(h => h.a.DM_TaiKhoan).Distinct().ToList();
-               return query;
+               return tk.Where(h => (h.b.Flag == "IsVatTu") || (h.b.Flag == "IsHangHoa")).OrderBy(h => h.a.DM_TaiKhoan.Ma).Select(h => h.a.DM_TaiKhoan).Distinct().ToList();
         }
         public IList<DM_TaiKhoan> ListChild(DM_TaiKhoan tk)
         {
-            var tkg = normalSession.Query<DM_TaiKhoan>().Where(tt => tt.Ma.StartsWith(tk.Ma)).ToList();
-            return tkg;
+            return normalSession.Query<DM_TaiKhoan>().Where(tt => tt.Ma.StartsWith(tk.Ma)).ToList();
         }
         //Lấy danh sách tất cả tài khoản
         public IList<DM_TaiKhoan> GetAll1(IList<DM_TaiKhoan> tk, IList<DM_TaiKhoan> tktc)
@@ -191,75 +175,67 @@ namespace Daldadex.DAL
             public IList<DM_TaiKhoan> GetList(List<Guid> listID)
             {
                 normalSession.Clear();
-                var tk=normalSession.Query<DM_TaiKhoan>().OrderBy(t=>t.Ma).Where(t => !listID.Contains(t.IDTaiKhoan)).ToList();
-                return tk;
+                return normalSession.Query<DM_TaiKhoan>().OrderBy(t=>t.Ma).Where(t => !listID.Contains(t.IDTaiKhoan)).ToList();
             }
         public IList<DM_TaiKhoan> GetTKdbdtaiKhoan(IList<DM_TaiKhoan> listtk)
         {
-            var tdb=normalSession.Query<DM_TaiKhoan>().OrderBy(t=>t.Ma).Where(t => listtk.Contains(t)).ToList();
-            return tdb;
+            return normalSession.Query<DM_TaiKhoan>().OrderBy(t=>t.Ma).Where(t => listtk.Contains(t)).ToList();
         }
         public IList<DM_TaiKhoan> getTaiKhoanByTen(string Ten, Guid IDTaiKhoan)
         {
-            List<DM_TaiKhoan> ltkf;
-            ltkf = normalSession.Query<DM_TaiKhoan>().Where(c => (c.Ten == Ten) && (c.IDTaiKhoan != IDTaiKhoan)).ToList();
-            return ltkf;
+            return normalSession.Query<DM_TaiKhoan>().Where(c => (c.Ten == Ten) && (c.IDTaiKhoan != IDTaiKhoan)).ToList();
         }
         public List<DM_TaiKhoan> GetByIDTaiKhoan(DMS_NhomChiTiet nct)
         {
-            var ltk = normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => t.DMS_NhomChiTiet.ID == nct.ID).Select(a => a.DM_TaiKhoan).ToList();
-            return ltk;
+            return normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => t.DMS_NhomChiTiet.ID == nct.ID).Select(a => a.DM_TaiKhoan).ToList();
         }
         public List<DMS_NhomChiTiet> GetByIDNhomCT(DMS_NhomChiTiet nct)
         {
-            var ltc = normalSession.Query<DMS_NhomChiTiet>().Where(t => t.ID == nct.ID).ToList();
-            return ltc;
+            return normalSession.Query<DMS_NhomChiTiet>().Where(t => t.ID == nct.ID).ToList();
         }
         public IList<DM_TaiKhoanChiTiet> GetByIDTaiKhoanCT(DMS_NhomChiTiet nct, DM_TaiKhoan tk)
         {
-            var ltk = normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => t.DMS_NhomChiTiet.ID == nct.ID && t.DM_TaiKhoan.IDTaiKhoan == tk.IDTaiKhoan).ToList();
-            return ltk;
+            return normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => t.DMS_NhomChiTiet.ID == nct.ID && t.DM_TaiKhoan.IDTaiKhoan == tk.IDTaiKhoan).ToList();
         }
 
         public void DeleteByIdTaiKhoan(Guid ID)
         {
             string sql = "delete DM_TaiKhoan ar " +" where ar.IDTaiKhoan = :idTaiKhoan";
-            int count = normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", ID).ExecuteUpdate();
+            normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", ID).ExecuteUpdate();
         }
         public IList<DM_TaiKhoan> ListAccountByOption(string flag)
         {
             var t = normalSession.Query<TB_DangKyTaiKhoan>().Where(tt => tt.Flag == flag);
-            var l = t.Select(aa => aa.DM_TaiKhoan).ToList();
-            return l;
+            return t.Select(aa => aa.DM_TaiKhoan).ToList();
         }
 
         public void DeleteTK(DM_TaiKhoan tk)
         {
             string sql = "delete from DM_TaiKhoanChiTiet ar where ar.DM_TaiKhoan.IDTaiKhoan=:idTaiKhoan";
-            int count = normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
+            normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
         }
         public void DeleteTB_NghiepVu(DM_TaiKhoan tk)
         {
             string sql = "delete from TB_NghiepVuDinhKhoan ar where ar.DM_TaiKhoan.IDTaiKhoan=:idTaiKhoan";
-            int count = normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
+            normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
         }
 
         public void DeleteDangKyTK(DM_TaiKhoan tk)
         {
             string sql = "delete from TB_DangKyTaiKhoan ar where ar.DM_TaiKhoan.IDTaiKhoan=:idTaiKhoan";
-            int count = normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
+            normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
         }
         public void DeleteLoaiCTTK(DM_TaiKhoan tk)
         {
             string sql = "delete from DM_LoaiChungTuTK ar where ar.DM_TaiKhoan.IDTaiKhoan=:idTaiKhoan";
-            int count = normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
+            normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
         }
 
         public void DeleteDinhKhoan(DM_TaiKhoan tk)
         {
             string sql = "delete from TB_DinhKhoan ar where ar.DM_TaiKhoan.IDTaiKhoan=:idTaiKhoan and ar.TB_ChungTu.IDChungTu=null";
 
-            int count = normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
+            normalSession.CreateQuery(sql).SetGuid("idTaiKhoan", tk.IDTaiKhoan).ExecuteUpdate();
         }
         public int CountLoaiChungTuTK(DM_TaiKhoan tk)
         {
@@ -274,7 +250,7 @@ namespace Daldadex.DAL
         {
             string strSQL = "delete from DMS_TuyChon ar where ar.IDNhom=:idNhom";
 
-            var iD = normalSession.CreateQuery(strSQL)
+            normalSession.CreateQuery(strSQL)
                 .SetGuid("idNhom", new Guid(idNhom))
                 .ExecuteUpdate();
         }
@@ -282,14 +258,13 @@ namespace Daldadex.DAL
         {
             string strSQL = "delete from DM_TaiKhoanChiTiet ar where ar.DMS_NhomChiTiet.ID = :idNhom";
 
-            var iD = normalSession.CreateQuery(strSQL)
+            normalSession.CreateQuery(strSQL)
                 .SetGuid("idNhom", nct.ID)
                 .ExecuteUpdate();
         }
         public IList<DM_TaiKhoanChiTiet> GetTKChiTietDVIdChiTiet(Guid IDChiTiet)
         {
-            var lstTKCTChiTiet = normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => t.DMS_NhomChiTiet.ID == IDChiTiet).ToList();
-            return lstTKCTChiTiet;
+            return normalSession.Query<DM_TaiKhoanChiTiet>().Where(t => t.DMS_NhomChiTiet.ID == IDChiTiet).ToList();
         }
         //override hàm save
         public override DM_TaiKhoan Save(DM_TaiKhoan entity, bool isAll)
@@ -309,8 +284,7 @@ namespace Daldadex.DAL
         {
             if (taiKhoan.Ma.Length > 3)
             {
-                var list = normalSession.Query<DM_TaiKhoan>().Where(tt => tt.Ma == taiKhoan.Ma.Substring(0, 3)).ToList();
-                return list;
+                return normalSession.Query<DM_TaiKhoan>().Where(tt => tt.Ma == taiKhoan.Ma.Substring(0, 3)).ToList();
             }
             return null;
         }
@@ -325,8 +299,7 @@ namespace Daldadex.DAL
         }
         public int IExistGenerate(DM_TaiKhoan tk)
         {
-            var bCount = normalSession.Query<TB_DinhKhoan>().Where(tt => (tt.DM_TaiKhoan.MaAo.StartsWith(tk.MaAo.ToString().Trim() + "^") || tt.DM_TaiKhoan.MaAo.ToString().Trim() == tk.MaAo.ToString().Trim()) && tt.IDDinhKhoan != null).Count();
-            return bCount;
+            return normalSession.Query<TB_DinhKhoan>().Where(tt => (tt.DM_TaiKhoan.MaAo.StartsWith(tk.MaAo.Trim() + "^") || tt.DM_TaiKhoan.MaAo.Trim() == tk.MaAo.Trim()) && tt.IDDinhKhoan != null).Count();
         }
         //lay danh sách tài khoản dựa vào mã theo trạng thái
         public List<DM_TaiKhoan> GetAccountByMa(string tctk)
@@ -342,20 +315,16 @@ namespace Daldadex.DAL
 
         public virtual DM_TaiKhoan GetTaiKhoanTheoMa(string Ma)
         {
-            DM_TaiKhoan pd;
-            pd = normalSession.Query<DM_TaiKhoan>().Where(c => c.MaAo == Ma).FirstOrDefault();
-            return pd;
+            return normalSession.Query<DM_TaiKhoan>().Where(c => c.MaAo == Ma).FirstOrDefault();
         }
         public IList<DM_TaiKhoan> getTaiKhoanDuaVaoID(Guid ID)
         {
             normalSession.Clear();
-            var ltkf = normalSession.Query<DM_TaiKhoan>().Where(c => c.IDTaiKhoan == ID).ToList();
-            return ltkf;
+            return normalSession.Query<DM_TaiKhoan>().Where(c => c.IDTaiKhoan == ID).ToList();
         }
         public IList<DM_TaiKhoan> GetListTaiKhoanNotID(Guid ID)
         {
-            var ltkf = normalSession.Query<DM_TaiKhoan>().Where(t => t.IDTaiKhoan != ID).ToList();
-            return ltkf;
+            return normalSession.Query<DM_TaiKhoan>().Where(t => t.IDTaiKhoan != ID).ToList();
         }
 
         public IList<DM_TaiKhoan> SaveAll(IList<DM_TaiKhoan> items)

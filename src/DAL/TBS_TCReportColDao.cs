@@ -20,69 +20,57 @@ namespace Daldadex.DAL
         public IList<TBS_TCReportCols> GetReportReportCol(string MaReport)
         {
             ICriteria query = normalSession.CreateCriteria(typeof(TBS_TCReportCols)).Add(NHibernate.Criterion.Restrictions.Eq("MaReport", MaReport));
-            IList<TBS_TCReportCols> results = query.List<TBS_TCReportCols>();
-            return results;
+            return query.List<TBS_TCReportCols>();
         }
         //lay thong cot theo ten co id
         public IList<TBS_TCReportCols> GetReportReportColDVIDCol(int IDCol)
         {
-            List<TBS_TCReportCols> results = normalSession.Query<TBS_TCReportCols>().Where(c => c.IDCol == IDCol).ToList();
-                        return results;
+            return normalSession.Query<TBS_TCReportCols>().Where(c => c.IDCol == IDCol).ToList();
         }
         //lay thoe nhom gia tri
         public List<TBS_TCReportColValues> ReportChiTieuGroup(int IDChiTieu)
         {
-            List<TBS_TCReportColValues> results = normalSession.Query<TBS_TCReportColValues>().Where(c => c.IDChiTieu == IDChiTieu).ToList();
-            return results;
+            return normalSession.Query<TBS_TCReportColValues>().Where(c => c.IDChiTieu == IDChiTieu).ToList();
 
         }
         public IList<TBS_TCReportColValues> GetallTBS_TCReportColValues()
         {
           
-            List<TBS_TCReportColValues> results = normalSession.Query<TBS_TCReportColValues>().Select(c => c).ToList();
-                    
-            return results;
+            return normalSession.Query<TBS_TCReportColValues>().Select(c => c).ToList();
         }
        
         #region TBS_TCReportDefinitions
         //lay tat ca
         public IList<TBS_TCReportDefinitions> GetallTBS_TCReportDefinitions()
         {
-            List<TBS_TCReportDefinitions> results = normalSession.Query<TBS_TCReportDefinitions>().Select(c => c).ToList();
-
-            return results;
+            return normalSession.Query<TBS_TCReportDefinitions>().Select(c => c).ToList();
         }
         //lay bang ghi
         public TBS_TCReportDefinitions GetallTBS_TCReportDefinition(Guid IDD)
         {
-            TBS_TCReportDefinitions results = normalSession.Query<TBS_TCReportDefinitions>().Where(c=>c.IDD==IDD).FirstOrDefault();
-            return results;
+            return normalSession.Query<TBS_TCReportDefinitions>().Where(c=>c.IDD==IDD).FirstOrDefault();
         }
         //lay bang ghi
         public IList<TBS_TCReportDefinitions> GetallTBS_TCReportDefinitions(int IDChiTieu, int IDCol,string Mareport)
         {
-            List<TBS_TCReportDefinitions> results = normalSession.Query<TBS_TCReportDefinitions>().Where(c => c.IDChiTieu == IDChiTieu && c.IDCol == IDCol && c.MaReport == Mareport).ToList();
-            return results;
+            return normalSession.Query<TBS_TCReportDefinitions>().Where(c => c.IDChiTieu == IDChiTieu && c.IDCol == IDCol && c.MaReport == Mareport).ToList();
         }
         // lay thong tin cach tinh
         public IList<TBS_TCCachTinh> GetDaTa()
         {
-            List<TBS_TCCachTinh> results = normalSession.Query<TBS_TCCachTinh>().Select(c => c).ToList();
-                        return results;
+            return normalSession.Query<TBS_TCCachTinh>().Select(c => c).ToList();
         }
         #endregion
         //lay nhom contiue
         public List<TBS_NCTColValue> GetDaTaNctColVaLue(Guid IDRow)
         {
-            List<TBS_NCTColValue> results = normalSession.Query<TBS_NCTColValue>().Where(c => c.IDRow == IDRow).ToList();
-                                return results;
+            return normalSession.Query<TBS_NCTColValue>().Where(c => c.IDRow == IDRow).ToList();
         }
         //lay cot theo bao cao , chitieu,idcol
         public TBS_TCReportColValues GetTBS_TCReportColValuedvColRepCT(int IDCol, int IDChiTieu, string MaReport)
         {
 
-          TBS_TCReportColValues results = normalSession.Query<TBS_TCReportColValues>().Where(c => c.IDCol == IDCol && c.IDChiTieu == IDChiTieu && c.MaReport==MaReport).FirstOrDefault();
-            return results;
+          return normalSession.Query<TBS_TCReportColValues>().Where(c => c.IDCol == IDCol && c.IDChiTieu == IDChiTieu && c.MaReport==MaReport).FirstOrDefault();
         }
         //Xoa nhom gia tri
         public void DeLeTeTBS_TCReportColValue(TBS_TCReportColValues cvl)

@@ -15,8 +15,7 @@ namespace Daldadex.DAL
         //lay ra toan bo cau hinh ket chuyen
         public IList<TB_CauHinhKetChuyen> GetAllKetChuyen()
         {
-            IList<TB_CauHinhKetChuyen> lstResult = normalSession.Query<TB_CauHinhKetChuyen>().ToList<TB_CauHinhKetChuyen>();
-            return lstResult;
+            return normalSession.Query<TB_CauHinhKetChuyen>().ToList<TB_CauHinhKetChuyen>();
         }
         //luu mot cau hinh ket chuyen 
         public IList<TB_CauHinhKetChuyen> SaveRow(TB_CauHinhKetChuyen item)

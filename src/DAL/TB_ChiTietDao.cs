@@ -44,8 +44,7 @@ namespace Daldadex.DAL
         }
         public TB_ChiTiet GetTB_ChiTietTheoIDDanhMuc(Guid id)
         {
-            TB_ChiTiet tbdetail = normalSession.Query<TB_ChiTiet>().Where(t=>t.DM_ChiTiet!=null && t.DM_ChiTiet.ID == id).FirstOrDefault();
-            return tbdetail;
+            return normalSession.Query<TB_ChiTiet>().Where(t=>t.DM_ChiTiet!=null && t.DM_ChiTiet.ID == id).FirstOrDefault();
         }
         public void SaveAllTB_ChiTiet(IList<TB_ChiTiet> items)
         {
@@ -138,8 +137,7 @@ namespace Daldadex.DAL
         }
         public IList<DM_ChiTiet> ListChiTiet()
         {
-            var var = normalSession.Query<TB_ChiTiet>().Where(tt => tt.DM_ChiTiet != null).Select(a => a.DM_ChiTiet).Distinct().ToList();
-            return var;
+            return normalSession.Query<TB_ChiTiet>().Where(tt => tt.DM_ChiTiet != null).Select(a => a.DM_ChiTiet).Distinct().ToList();
         }
 
         public void Delete(TB_ChungTu chungtu)

@@ -86,16 +86,14 @@ namespace Daldadex.DAL
         //get danh sách chi tiết có TK DV(PV)
         public IList<TB_ChiTietRow> GetAllTB_ChiTietRowDVMaTK(string MaTaiKhoan)
         {
-            List<TB_ChiTietRow> ListTB_Ck = normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan.DM_TaiKhoan.Ma == MaTaiKhoan).ToList();
-            return ListTB_Ck;
+            return normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan.DM_TaiKhoan.Ma == MaTaiKhoan).ToList();
         }
 
         //get danh sách chi tiết có tk(pv)
 
         public IList<TB_ChiTietRow> GetAllTB_ChiTietRowDVIDTK(Guid ID)
         {
-            List<TB_ChiTietRow> ListTB_Ck = normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan.DM_TaiKhoan.IDTaiKhoan == ID).ToList();
-            return ListTB_Ck;
+            return normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan.DM_TaiKhoan.IDTaiKhoan == ID).ToList();
         }
 
 
@@ -120,13 +118,11 @@ namespace Daldadex.DAL
 
         public IList<TB_ChiTiet> GetTb_ChiTietDVIdRow(Guid IDrow)
         {
-            IList<TB_ChiTiet> ListTB_Ck = normalSession.Query<TB_ChiTiet>().Where(t => t.TB_ChiTietRow.IDChiTietRow == IDrow).ToList();
-            return ListTB_Ck;
+            return normalSession.Query<TB_ChiTiet>().Where(t => t.TB_ChiTietRow.IDChiTietRow == IDrow).ToList();
         }
         public IList<TB_ChiTietRow> GetTB_ChiTietRow(Guid IDTaiKhoanQuanLy)
         {
-            List<TB_ChiTietRow> ListTB_Ck = normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan!=null && t.TB_DinhKhoan.DM_TaiKhoan.IDTaiKhoan == IDTaiKhoanQuanLy).ToList();
-            return ListTB_Ck;
+            return normalSession.Query<TB_ChiTietRow>().Where(t => t.TB_DinhKhoan!=null && t.TB_DinhKhoan.DM_TaiKhoan.IDTaiKhoan == IDTaiKhoanQuanLy).ToList();
         }
         #endregion
 
@@ -146,10 +142,9 @@ namespace Daldadex.DAL
 
         public void HDelete<TEntity>(IList<TB_ChiTietRow> ll)
         {
-            string hql = "";
             foreach (TB_ChiTietRow item in ll)
             {
-                hql = string.Format("delete {0} where IDChiTietRow = :id", typeof(TEntity));
+                string hql = string.Format("delete {0} where IDChiTietRow = :id", typeof(TEntity));
                 normalSession.CreateQuery(hql)
                     .SetParameter("id", item.IDChiTietRow)
                     .ExecuteUpdate();
@@ -158,12 +153,11 @@ namespace Daldadex.DAL
 
         public void DeleteCTRow(ArrayList ll)
         {
-            Guid id;
             foreach (object item in ll)
             {
-                id = new Guid(item.ToString());                
+                Guid id = new Guid(item.ToString());
                 normalSession.CreateSQLQuery("delete from TB_ChiTietRow where IdChiTietRow=CHAR_TO_UUID(:id)")
-                    .SetString("id", Convert.ToString(Extensions.ToFireBird(id)))
+                    .SetString("id", id.ToFireBird())
                     .ExecuteUpdate();
             }
         }

@@ -71,13 +71,11 @@ namespace Daldadex.DAL
 
         public decimal SoDuTK(DM_TaiKhoan tk)
         {
-            var kq = (from  aa in normalSession.Query<TB_DinhKhoan>()where aa.DM_TaiKhoan.IDTaiKhoan == tk.IDTaiKhoan select aa).Sum(tt => (decimal?)(tt.SoTien * tt.HeSo)) ?? 0;
-            return kq;
+            return (from  aa in normalSession.Query<TB_DinhKhoan>()where aa.DM_TaiKhoan.IDTaiKhoan == tk.IDTaiKhoan select aa).Sum(tt => (decimal?)(tt.SoTien * tt.HeSo)) ?? 0;
         }
         public decimal TonKho(string kho, string hanghoa)
         {
-            string sql = null;
-            sql = "select sum(r.SOLUONG * r.HESO) from TB_CHITIETROW r ";
+            string sql = "select sum(r.SOLUONG * r.HESO) from TB_CHITIETROW r ";
             sql += " inner join TB_CHITIET ct on ct.IDCHITIETROW=r.IDCHITIETROW";
             sql += " where ct.ID=CHAR_TO_UUID(:hanghoa) and r.IDCHITIETROW IN";
             sql += " (";
@@ -97,9 +95,7 @@ namespace Daldadex.DAL
             {
                 query.SetString("kho", kho);
             }
-            var result = query.UniqueResult<decimal>();
-
-            return result;
+            return query.UniqueResult<decimal>();
         }
         public void UpdateTSKhauHao(TB_ChungTu ct, int ky, int thang)
         {
@@ -123,10 +119,7 @@ namespace Daldadex.DAL
         public string HGetMaxCT(DM_LoaiChungTu loaiChungTu)
         {
 
-            var Code = normalSession.Query<TB_ChungTu>().Where(t => t.DM_LoaiChungTu.ID == loaiChungTu.ID).Max(m => m.SoChungTu);
-
-
-            return Code;
+            return normalSession.Query<TB_ChungTu>().Where(t => t.DM_LoaiChungTu.ID == loaiChungTu.ID).Max(m => m.SoChungTu);
 
 
 
@@ -160,10 +153,7 @@ namespace Daldadex.DAL
         public DM_LoaiChungTu GetLoaiChungTuTheoMa(string Ma)
         {
 
-            DM_LoaiChungTu loaiChungTu = null;
-            loaiChungTu = normalSession.Query<DM_LoaiChungTu>().Where(c => c.Ma == Ma).FirstOrDefault();
-
-            return loaiChungTu;
+            return normalSession.Query<DM_LoaiChungTu>().Where(c => c.Ma == Ma).FirstOrDefault();
         }
 
 

@@ -62,41 +62,34 @@ namespace Daldadex.DAL
 
         public void Delete(IList<CO_DinhKhoan> ll)
         {
-            String HQL = "";
             foreach (CO_DinhKhoan item in ll)
             {
-                HQL = "delete TB_DinhKhoan ar " + " where ar.IDDinhKhoan = :idNhom";
+                String HQL = "delete TB_DinhKhoan ar where ar.IDDinhKhoan = :idNhom";
                 this.normalSession.CreateQuery(HQL).SetGuid("idNhom", item.IDDinhKhoan).ExecuteUpdate();
             }        
         }
 
         public List<TB_DinhKhoan> HGetByID(Guid IDNhom)
         {
-            List<TB_DinhKhoan> lst;
             if (this.normalSession != null)
             {
-                lst = normalSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == IDNhom).ToList();
-                return lst;
+                return normalSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == IDNhom).ToList();
             }
 
-            var query = statelessSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == IDNhom);
-            lst = query.ToList();
-            return lst;
+            return statelessSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == IDNhom).ToList();
         }
 
         public IList<TB_DinhKhoan> GetDinhKhoanDVIDTKHeSo(Guid idTaiKhoan, int HeSo)
         {
-            List<TB_DinhKhoan> ll = normalSession.Query<TB_DinhKhoan>().Where(d => d.DM_TaiKhoan.IDTaiKhoan == idTaiKhoan && d.HeSo == HeSo).ToList();
-            return ll;
+            return normalSession.Query<TB_DinhKhoan>().Where(d => d.DM_TaiKhoan.IDTaiKhoan == idTaiKhoan && d.HeSo == HeSo).ToList();
         }
 
         public decimal LoadTongTienMax(string Ma, int HeSo)
         {
-            decimal max = normalSession.Query<TB_DinhKhoan>().
+            return normalSession.Query<TB_DinhKhoan>().
                 Where(d => d.DM_TaiKhoan.Ma == Ma && d.HeSo == HeSo).
                 Select(d => (decimal?)d.SoTien).
                 Max() ?? 0;
-            return Decimal.Parse(max.ToString());
         }
 
         public IList<TB_DinhKhoan> ListReflect(string[] arr)
@@ -112,16 +105,12 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public List<TB_DinhKhoan> HGetByID(TB_ChungTu chungtu)
         {
-            List<TB_DinhKhoan> lst;
             if (this.normalSession != null)
             {
-                lst = normalSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == chungtu.IDChungTu).ToList();
-                return lst;
+                return normalSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == chungtu.IDChungTu).ToList();
             }
 
-            var query = statelessSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == chungtu.IDChungTu);
-            lst = query.ToList();
-            return lst;
+            return statelessSession.Query<TB_DinhKhoan>().Where(t => t.TB_ChungTu.IDChungTu == chungtu.IDChungTu).ToList();
         }
 
         public void Delete(TB_ChungTu chungtu)
@@ -176,8 +165,7 @@ namespace Daldadex.DAL
         /// <returns></returns>
         public IList<TB_ChungTu> ListVoucherDate()
         {
-            IList<TB_ChungTu> ll = normalSession.Query<TB_ChungTu>().Where(t => t.NgayChungTu > t.NgayGhiSo).ToList();
-            return ll;
+            return normalSession.Query<TB_ChungTu>().Where(t => t.NgayChungTu > t.NgayGhiSo).ToList();
 
         }
 
@@ -190,9 +178,7 @@ namespace Daldadex.DAL
             string s = "select b.* from TB_CHUNGTU b where b.SOCHUNGTU in (  ";
             s += " SELECT a.SOCHUNGTU FROM TB_CHUNGTU as a GROUP BY a.SOCHUNGTU";
             s += " HAVING COUNT(a.SOCHUNGTU) > 1)";
-            IList<TB_ChungTu> ll = ((ISQLQuery)normalSession.CreateSQLQuery(s).AddEntity(typeof(TB_ChungTu))).List<TB_ChungTu>();
-
-            return ll;
+            return normalSession.CreateSQLQuery(s).AddEntity(typeof(TB_ChungTu)).List<TB_ChungTu>();
              
         }
 
@@ -206,8 +192,7 @@ namespace Daldadex.DAL
             string s = "select ct.* from TB_CHUNGTU ct where ct.FLAG='PS' and ct.IDCHUNGTU in (  ";
             s += " select d.IDCHUNGTU from TB_DINHKHOAN d where d.IDChungTu is not null group by d.IDCHUNGTU, d.DOIUNGORDER   ";
             s += " having SUM(d.SOTIEN*d.HESO)<>0)";
-            IList<TB_ChungTu> ll = ((ISQLQuery)normalSession.CreateSQLQuery(s).AddEntity(typeof(TB_ChungTu))).List<TB_ChungTu>();
-            return ll;
+            return normalSession.CreateSQLQuery(s).AddEntity(typeof(TB_ChungTu)).List<TB_ChungTu>();
         }
 
         /// <summary>
@@ -223,9 +208,7 @@ namespace Daldadex.DAL
             ss += "where r.IDCHITIETROW not in (select DISTINCT tr.IDCHITIETROW  from TB_CHUNGTU tct inner join TB_DINHKHOAN tdk ";
             ss += " on tct.IDCHUNGTU=tdk.IDCHUNGTU  inner join TB_CHITIETROW tr    ";
             ss += " on tr.IDDINHKHOAN=tdk.IDDINHKHOAN inner join TB_CHITIET c on c.IDCHITIETROW=tr.IDCHITIETROW)   ";
-            IList<TB_ChungTu> ll = ((ISQLQuery)normalSession.CreateSQLQuery(ss).AddEntity(typeof(TB_ChungTu))).List<TB_ChungTu>();
-            
-            return ll;
+            return normalSession.CreateSQLQuery(ss).AddEntity(typeof(TB_ChungTu)).List<TB_ChungTu>();
         }
     }
 }

@@ -40,10 +40,10 @@ namespace Daldadex.DAL
             return result;
         }
 
-        public override System.Collections.Generic.List<TB_ExtRow> GetAll()
+        public override List<TB_ExtRow> GetAll()
         {
             ICriteria entity = normalSession.CreateCriteria(typeof(TB_ExtRow));
-            return entity.List<TB_ExtRow>() as System.Collections.Generic.List<TB_ExtRow>;
+            return entity.List<TB_ExtRow>() as List<TB_ExtRow>;
         }
 
         public List<TB_ExtRow> GetByID(TB_ChiTietRow chiTietRow)
@@ -53,15 +53,11 @@ namespace Daldadex.DAL
 
         public List<DM_ChiTiet> GetTaxByNhomCT(string maNct)
         {
-            List<DM_ChiTiet> listChiTiet;
-
-            listChiTiet = (from nct in normalSession.Query<DMS_NhomChiTiet>()
-                           join ct in normalSession.Query<DM_ChiTiet>() on nct.ID equals ct.DMS_NhomChiTiet.ID
-                           where nct.Ma == maNct
-                           orderby ct.Ma
-                           select ct).ToList();
-
-            return listChiTiet;
+            return (from nct in normalSession.Query<DMS_NhomChiTiet>()
+                    join ct in normalSession.Query<DM_ChiTiet>() on nct.ID equals ct.DMS_NhomChiTiet.ID
+                    where nct.Ma == maNct
+                    orderby ct.Ma
+                    select ct).ToList();
         }
 
         public IList<TB_ExtRow> ListInput(string flag)
@@ -71,26 +67,24 @@ namespace Daldadex.DAL
         public List<DM_ChiTietCongNo> ListObjects()
         {
             ICriteria entity = normalSession.CreateCriteria(typeof(DM_ChiTietCongNo));
-            return entity.List<DM_ChiTietCongNo>() as System.Collections.Generic.List<DM_ChiTietCongNo>;
+            return entity.List<DM_ChiTietCongNo>() as List<DM_ChiTietCongNo>;
         }
         public List<DM_ChiTietVatTu> ListVatTu()
         {
             ICriteria entity = normalSession.CreateCriteria(typeof(DM_ChiTietVatTu));
-            return entity.List<DM_ChiTietVatTu>() as System.Collections.Generic.List<DM_ChiTietVatTu>;
+            return entity.List<DM_ChiTietVatTu>() as List<DM_ChiTietVatTu>;
         }
         public List<DM_TaiKhoan> ListTaiKhoan(string flag)
         {
 
-            List<DM_TaiKhoan> ListMaTK;
-            ListMaTK = (from t in normalSession.Query<DM_TaiKhoan>()
-                        join tc in normalSession.Query<TB_DangKyTaiKhoan>() on t.IDTaiKhoan equals tc.DM_TaiKhoan.IDTaiKhoan where tc.Flag == flag select t).ToList();
-            return ListMaTK;
+            return (from t in normalSession.Query<DM_TaiKhoan>()
+                    join tc in normalSession.Query<TB_DangKyTaiKhoan>() on t.IDTaiKhoan equals tc.DM_TaiKhoan.IDTaiKhoan where tc.Flag == flag select t).ToList();
         }
         public List<TB_ChungTu> ListChungTu()
         {
             ICriteria entity = normalSession.CreateCriteria(typeof(TB_ChungTu));
-            entity.AddOrder(NHibernate.Criterion.Order.Asc("SoChungTu"));
-            return entity.List<TB_ChungTu>() as System.Collections.Generic.List<TB_ChungTu>;
+            entity.AddOrder(Order.Asc("SoChungTu"));
+            return entity.List<TB_ChungTu>() as List<TB_ChungTu>;
         }
 
         public List<TB_ExtRow> GetExtByDateFlag(int month, int year, String flag)
@@ -182,9 +176,7 @@ namespace Daldadex.DAL
             query1 += "   where tK.MA in (:maTK)";
             query1 += "  and ct.FLAG='PS' and dk.IDDINHKHOAN not in (select r.IDDINHKHOAN from TB_CHITIETROW r inner join TB_EXTROW ex ";
             query1 += "    on r.IDCHITIETROW=ex.IDCHITIETROW)";
-            IList<TB_ChungTu> ListChungTu = (IList<TB_ChungTu>)normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_ChungTu)).SetParameterList("maTK", maTK).List<TB_ChungTu>();
-
-            return ListChungTu;
+            return normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_ChungTu)).SetParameterList("maTK", maTK).List<TB_ChungTu>();
         }
 
         public IList<TB_ChiTietRow> ListTaiKhoanVAT(string soCT, string flag)
@@ -211,9 +203,7 @@ namespace Daldadex.DAL
             query1 += " on dk.IDDINHKHOAN=rct.IDDINHKHOAN";
             query1 += "   where tK.MA in (:maTK)";
             query1 += "  and ct.FLAG='PS' and ct.SoChungTu=:soCT";
-            IList<TB_ChiTietRow> ListChungTu = (IList<TB_ChiTietRow>)normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_ChiTietRow)).SetParameterList("maTK", maTK).SetString("soCT", soCT ?? "").List<TB_ChiTietRow>();
-
-            return ListChungTu;
+            return normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_ChiTietRow)).SetParameterList("maTK", maTK).SetString("soCT", soCT ?? "").List<TB_ChiTietRow>();
         }
 
         public IList<TB_DinhKhoan> listDinhKhoan(string soCT, string flag)
@@ -239,9 +229,7 @@ namespace Daldadex.DAL
             query1 += "  on tk.IDTAIKHOAN=dk.IDTAIKHOAN ";
             query1 += "   where tK.MA in  (:maTK)";
             query1 += "  and ct.FLAG='PS' and ct.SoChungTu=:soCT";
-            IList<TB_DinhKhoan> ListChungTu = (IList<TB_DinhKhoan>)normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_DinhKhoan)).SetParameterList("maTK", maTK).SetString("soCT", soCT ?? "").List<TB_DinhKhoan>();
-
-            return ListChungTu;
+            return normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_DinhKhoan)).SetParameterList("maTK", maTK).SetString("soCT", soCT ?? "").List<TB_DinhKhoan>();
         }
 
         public IList<TB_ChungTu> GetListChungTu(string flag)
@@ -265,9 +253,7 @@ namespace Daldadex.DAL
             query1 += " on ct.IDChungtu=dk.IDChungtu inner join DM_TAIKHOAN tk ";
             query1 += "  on tk.IDTAIKHOAN=dk.IDTAIKHOAN ";
             query1 += "  where tK.MA in (:maTK)";
-            IList<TB_ChungTu> ListChungTu = (IList<TB_ChungTu>)normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_ChungTu)).SetParameterList("maTK", maTK).List<TB_ChungTu>();
-
-            return ListChungTu;
+            return normalSession.CreateSQLQuery(query1).AddEntity(typeof(TB_ChungTu)).SetParameterList("maTK", maTK).List<TB_ChungTu>();
         }
         public void UpdateTax(Guid IDChungTu)
         {

@@ -36,16 +36,13 @@ namespace Daldadex.DAL
     //lay ra tb nghiep vu
     public TB_NghiepVu GetCTbyID(System.Guid ID)
     {
-        TB_NghiepVu temp = normalSession.Query<TB_NghiepVu>().Where(c => c.IDNghiepVu == ID).FirstOrDefault<TB_NghiepVu>();
-
-        return temp;
+        return normalSession.Query<TB_NghiepVu>().Where(c => c.IDNghiepVu == ID).FirstOrDefault<TB_NghiepVu>();
     }
 
     //lay ra toan bo du lieu theo ten
     public IList<TB_NghiepVu> getctbyIDandTen(string ten)
     {
-        List<TB_NghiepVu> lstReuslt = normalSession.Query<TB_NghiepVu>().Where(c => c.Ten == ten).ToList<TB_NghiepVu>();
-        return lstReuslt;
+        return normalSession.Query<TB_NghiepVu>().Where(c => c.Ten == ten).ToList<TB_NghiepVu>();
         }
 }
 }

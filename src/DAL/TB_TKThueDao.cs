@@ -49,8 +49,7 @@ namespace Daldadex.DAL
 
         public List<TB_TKThue> ListToKhaiThue(int thang,int nam)
         {
-            List<TB_TKThue> cl = (from tk in normalSession.Query<TB_TKThue>() where tk.Thang == thang && tk.Nam == nam select tk).ToList();
-            return cl;
+            return (from tk in normalSession.Query<TB_TKThue>() where tk.Thang == thang && tk.Nam == nam select tk).ToList();
         }
         #endregion Methods 
         private ISession normalSession;

@@ -28,13 +28,8 @@ namespace Daldadex.DAL
 
         public IList<TB_User> GetUserByMa(string UserName,Guid IDUser)
         {
-            List<TB_User> cl;
-            {
-                cl =
-                    normalSession.Query<TB_User>().Where(
+            return normalSession.Query<TB_User>().Where(
                         c => c.UserName == UserName && c.IDUser != IDUser).ToList();
-            }
-            return cl;
         }
 
         public void DeleteByIdUser(Guid ID)
@@ -54,24 +49,18 @@ namespace Daldadex.DAL
 
         public void UpdateOline(string user)
         {
-            IQuery listid = normalSession.CreateSQLQuery("update TB_USER set Dateonline=CURRENT_TIMESTAMP where username=:user")
-                .SetString("user", user ?? "");
-            listid.ExecuteUpdate();
+            normalSession.CreateSQLQuery("update TB_USER set Dateonline=CURRENT_TIMESTAMP where username=:user")
+                .SetString("user", user ?? "")
+                .ExecuteUpdate();
         }
         public List<TB_User> IExistGenerate(TB_User tk)
         {
-            var cl = (from tt in normalSession.Query<TB_User>() where tt.IsSystem==tk.IsSystem && tt.IsSystem == true select tt).ToList();
-            return cl;
+            return (from tt in normalSession.Query<TB_User>() where tt.IsSystem==tk.IsSystem && tt.IsSystem == true select tt).ToList();
         }
         public List<TB_User> IsystemUser(string name)
         {
-            List<TB_User> cl;
-            {
-                cl =
-                    normalSession.Query<TB_User>().Where(
+            return normalSession.Query<TB_User>().Where(
                         c => c.UserName == name && c.IsSystem == false).ToList();
-            }
-            return cl;
         }
         /// <summary>
         /// Lưu TB_User 
@@ -103,24 +92,14 @@ namespace Daldadex.DAL
 
         public IList<TB_User> CheckLoginAdmin(string name,string pass)
         {
-            List<TB_User> cl;
-            {
-                cl =
-                    normalSession.Query<TB_User>().Where(
+            return normalSession.Query<TB_User>().Where(
                         c => c.UserName == name && c.Password == pass).ToList();
-            }
-            return cl;
         }
 
         public IList<TB_User> CheckExist(string name)
         {
-            List<TB_User> cl;
-            {
-                cl =
-                    normalSession.Query<TB_User>().Where(
+            return normalSession.Query<TB_User>().Where(
                         c => c.UserName == name && c.Password != null).ToList();
-            }
-            return cl;
         }
         public IList<DM_DonVi> GetNameDonVi()
         {
@@ -131,8 +110,7 @@ namespace Daldadex.DAL
         }
         public List<DM_DonVi> DataDonVi(string ten)
         {
-            List<DM_DonVi> dt = (from dv in normalSession.Query<DM_DonVi>() where dv.Ma == ten select dv).ToList();
-            return dt;
+            return (from dv in normalSession.Query<DM_DonVi>() where dv.Ma == ten select dv).ToList();
         }
         #endregion Methods 
         private ISession normalSession;
