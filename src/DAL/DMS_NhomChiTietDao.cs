@@ -216,8 +216,7 @@ namespace Daldadex.DAL
         public List<DMS_NhomChiTiet> GetAll11()
         {
             var c = normalSession.CreateCriteria(typeof(DMS_NhomChiTiet));
-            Order order = Order.Asc("STT");
-            c.AddOrder(order);
+            c.AddOrder(Order.Asc("STT"));
             return c.List<DMS_NhomChiTiet>() as List<DMS_NhomChiTiet>;
         }
 

@@ -11,7 +11,7 @@ namespace Daldadex.DAL
 {
     public class DM_ChiTietCongNoDao : AbstractNHibernateDao<DM_ChiTietCongNo, System.Guid>
     {
-        NHibernate.ISession normalSession;
+        ISession normalSession;
 
         public DM_ChiTietCongNoDao(ISession sessionConfig, IStatelessSession statelessSession)
             : base(sessionConfig, statelessSession)

@@ -99,7 +99,7 @@ namespace Daldadex.DAL
         {
             if (item != null)
             {
-                using (NHibernate.ITransaction tran = normalSession.BeginTransaction())
+                using (ITransaction tran = normalSession.BeginTransaction())
                 {
                     if (normalSession.Get<DM_ChiTietLai>(item.ID) != null)
                         normalSession.Merge(item);

@@ -37,7 +37,7 @@ namespace Daldadex.DAL
 
         public IList<DM_DonViTuyChon> GetDonViTuyChonAll()
         {
-            return normalSession.Query<DM_DonViTuyChon>().Select(c => c).ToList();
+            return normalSession.Query<DM_DonViTuyChon>().ToList();
 
         }
 

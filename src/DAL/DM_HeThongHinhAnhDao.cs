@@ -33,8 +33,7 @@ namespace Daldadex.DAL
 
         public IList<DM_HeThongHinhAnh> GetAll()
         {
-            var q = normalSession.Query<DM_HeThongHinhAnh>();
-            return (from cc in q select cc).ToList<DM_HeThongHinhAnh>();
+            return normalSession.Query<DM_HeThongHinhAnh>().ToList();
         }
         //Lấy tất cả các đối tượng có trong HeThongHinhAnh theo MaLoai
         public IList<DM_HeThongHinhAnh> GetHeThongAnhTheoMaLoai(string MaLoai)

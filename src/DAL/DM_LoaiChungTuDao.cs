@@ -325,23 +325,19 @@ namespace Daldadex.DAL
             IList<DM_LoaiChungTu> lstRe = new List<DM_LoaiChungTu>();
             using (var trans = normalSession.BeginTransaction())
             {
-
-
+                foreach (DM_LoaiChungTu itemLoai in items)
                 {
-                    foreach (DM_LoaiChungTu itemLoai in items)
+                    if (normalSession.Get<DM_LoaiChungTu>(itemLoai.ID) != null)
                     {
-                        if (normalSession.Get<DM_LoaiChungTu>(itemLoai.ID) != null)
-                        {
-                            normalSession.Merge(itemLoai);
-                        }
-                        else
-                        {
-                            normalSession.SaveOrUpdate(itemLoai);
-                        }
-                        lstRe.Add(itemLoai);
+                        normalSession.Merge(itemLoai);
                     }
-                    trans.Commit();
+                    else
+                    {
+                        normalSession.SaveOrUpdate(itemLoai);
+                    }
+                    lstRe.Add(itemLoai);
                 }
+                trans.Commit();
             }
             return lstRe;
         }

@@ -31,14 +31,13 @@ namespace Daldadex.DAL
         }
         public IList<DM_TaiKhoanChiTiet> GetTaiKhoanChiTiet()
         {
-            return normalSession.Query<DM_TaiKhoanChiTiet>().Select(c => c).ToList();
+            return normalSession.Query<DM_TaiKhoanChiTiet>().ToList();
         }
 
         public override List<DM_TaiKhoan> GetAll()
         {
             ICriteria crit = normalSession.CreateCriteria(typeof(DM_TaiKhoan));
-            Order order = Order.Asc("MaAo");
-            crit.AddOrder(order);
+            crit.AddOrder(Order.Asc("MaAo"));
             return crit.List<DM_TaiKhoan>() as List<DM_TaiKhoan>;
         }
 

@@ -18,8 +18,7 @@ namespace Daldadex.DAL
         }
         public IList<TBS_TCReportChiTieus> GetReportChiTieusDVMaReport(string MaReport)
         {
-            List<TBS_TCReportChiTieus> results = normalSession.Query<TBS_TCReportChiTieus>().Where(c => c.MaReport == MaReport).OrderBy(c => c.STT).ToList(); ;
-                 return results;
+            return normalSession.Query<TBS_TCReportChiTieus>().Where(c => c.MaReport == MaReport).OrderBy(c => c.STT).ToList();
         }
 
 

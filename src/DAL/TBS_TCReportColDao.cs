@@ -36,14 +36,14 @@ namespace Daldadex.DAL
         public IList<TBS_TCReportColValues> GetallTBS_TCReportColValues()
         {
           
-            return normalSession.Query<TBS_TCReportColValues>().Select(c => c).ToList();
+            return normalSession.Query<TBS_TCReportColValues>().ToList();
         }
        
         #region TBS_TCReportDefinitions
         //lay tat ca
         public IList<TBS_TCReportDefinitions> GetallTBS_TCReportDefinitions()
         {
-            return normalSession.Query<TBS_TCReportDefinitions>().Select(c => c).ToList();
+            return normalSession.Query<TBS_TCReportDefinitions>().ToList();
         }
         //lay bang ghi
         public TBS_TCReportDefinitions GetallTBS_TCReportDefinition(Guid IDD)
@@ -58,7 +58,7 @@ namespace Daldadex.DAL
         // lay thong tin cach tinh
         public IList<TBS_TCCachTinh> GetDaTa()
         {
-            return normalSession.Query<TBS_TCCachTinh>().Select(c => c).ToList();
+            return normalSession.Query<TBS_TCCachTinh>().ToList();
         }
         #endregion
         //lay nhom contiue

@@ -13,7 +13,7 @@ namespace Daldadex.DAL
         private ISession normalSession;
         private IStatelessSession statelessSession;
 
-        public TB_DinhKhoanDao(NHibernate.ISession sessionConfig, IStatelessSession _statelessSession)
+        public TB_DinhKhoanDao(ISession sessionConfig, IStatelessSession _statelessSession)
             : base(sessionConfig, _statelessSession)
         {
             normalSession = sessionConfig;

@@ -21,8 +21,7 @@ namespace Daldadex.DAL
         public override List<TB_User> GetAll()
         {
             var crit = normalSession.CreateCriteria(typeof(TB_User));
-            var order = Order.Asc("UserName");
-            crit.AddOrder(order);
+            crit.AddOrder(Order.Asc("UserName"));
             return crit.List<TB_User>() as List<TB_User>;
         }
 
@@ -35,16 +34,15 @@ namespace Daldadex.DAL
         public void DeleteByIdUser(Guid ID)
         {
             string hs = "delete TB_User ar  where ar.IDUser = :id";
-            IQuery qr = normalSession.CreateQuery(hs)
-                .SetGuid("id", ID);
-            qr.ExecuteUpdate();
+            normalSession.CreateQuery(hs)
+                .SetGuid("id", ID)
+                .ExecuteUpdate();
         }
 
         public void DeleteAll()
         {
             string hs = "delete from TB_User;";
-            IQuery qr = normalSession.CreateQuery(hs);
-            qr.ExecuteUpdate();
+            normalSession.CreateQuery(hs).ExecuteUpdate();
         }
 
         public void UpdateOline(string user)
@@ -104,8 +102,7 @@ namespace Daldadex.DAL
         public IList<DM_DonVi> GetNameDonVi()
         {
             var crit = normalSession.CreateCriteria(typeof(DM_DonVi));
-            var order = Order.Asc("Ma");
-            crit.AddOrder(order);
+            crit.AddOrder(Order.Asc("Ma"));
             return crit.List<DM_DonVi>() as List<DM_DonVi>;
         }
         public List<DM_DonVi> DataDonVi(string ten)
